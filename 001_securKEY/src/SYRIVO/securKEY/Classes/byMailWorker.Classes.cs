@@ -1,0 +1,338 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using Microsoft.Win32;
+using securKEY;
+
+namespace SYRIVO.securKEY.Classes
+{
+    class byMailWorker : IDisposable
+    {
+        public byMailWorker()
+        {
+            Program.busy = true;
+            Helper.CreateSession();
+            mka = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "3", Program.Pin, Program.Key));
+            mka += Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "4", Program.Pin, Program.Key));
+            eMail =
+                (Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "30", Program.Pin, Program.Key)) +
+                 Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "31", Program.Pin, Program.Key)) +
+                 Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "32", Program.Pin, Program.Key))).Trim();
+            xMka = Marshal.PtrToStringAnsi(Oky.OD_StrToHex(mka)).Substring(32);
+        }
+
+        protected FileInfo FFile;
+
+        public securKEY.Classes.FileStatus FileStatus;
+        public IslemTipi IslemTipi;
+        private string _destinationFileNameWithPath = "";
+        public string DestEMailAdress;
+        public DestLocation DestLocation;
+        private string _destinationFileName;
+        private string _destinationFilePath;
+        private DateTime _processDateTime;
+        private string _processDateTimeHex;
+        private string karisikTarih = "";
+        private string mka = "";
+        private string xMka = "";
+        private string eMail = "";
+        private string byMailDogrulamaKodu;
+        private string byMailDogrulamaKoduOKey;
+        private string TaslakKey;
+        private string IslemKey;
+        private string PublicKey;
+        private string Header;
+
+        public FileInfo File
+        {
+            get { return FFile; }
+            set
+            {
+                FFile = value;
+                FileStatus = isCrypted();
+                _destinationFilePath = FFile.Directory.ToString();
+
+                int a = 0;
+                while (System.IO.File.Exists(_destinationFilePath + "//" + _destinationFileName))
+                {
+                    a = a + 1;
+                    var part1 = _destinationFileName.Split('.')[0] + a;
+                    var part2 = _destinationFileName.Split('.')[1];
+                    _destinationFileName = part1 + '.' + part2;
+                }
+                _processDateTime = DateTime.Now;
+                GenerateKeys();
+            }
+        }
+
+        private void GenerateKeys()
+        {
+            Header = getHeader();
+            byMailDogrulamaKodu = getbyMailDogrulamaKodu();
+            byMailDogrulamaKoduOKey = getbyMailDogrulamaKoduOKey();
+            TaslakKey = getTaslakKey();
+            IslemKey = getIslemKey();
+            PublicKey = getPublicKey();
+        }
+
+        private string getHeader()
+        {
+            string tempHeader = "";
+            while (tempHeader.Length <= 32)
+            {
+                karisikTarih = Helper.MixDate(_processDateTime);
+                _processDateTime = Helper.FixDate2(karisikTarih);
+                karisikTarih = Helper.MixDate(_processDateTime);
+                _processDateTimeHex = Helper.FixDate(karisikTarih).PadLeft(32,'0');
+                tempHeader = Helper.EncWithKey(eMail + ";" + DestEMailAdress + ";" + _processDateTimeHex, xMka);
+            }
+            
+            return tempHeader;
+        }
+
+        private string getPublicKey()
+        {
+            string tempPublicKey = Helper.EncWithKey(karisikTarih, xMka).PadLeft(32,'0');
+            return tempPublicKey;
+        }
+
+        private string getIslemKey()
+        {
+            string xByMailDogrulamaKodu = Marshal.PtrToStringAnsi(Oky.OD_StrToHex(TaslakKey));
+            string tempIslemKey = Helper.GetHash(Helper.EncryptWithOKey(xByMailDogrulamaKodu));
+            return tempIslemKey;
+        }
+
+        private string getTaslakKey()
+        {
+            string tempTaslakKey = Helper.GetHash(eMail + DestEMailAdress + _processDateTimeHex + mka);
+            return tempTaslakKey;
+        }
+
+        private string getbyMailDogrulamaKoduOKey()
+        {
+            string tempbyMailDogrulamaKoduOKey = Helper.EncWithKey(byMailDogrulamaKodu, xMka);
+            return tempbyMailDogrulamaKoduOKey;
+        }
+
+        private string getbyMailDogrulamaKodu()
+        {
+            string tempbyMailDogrulamaKodu = Helper.GetHash(eMail + DestEMailAdress + _processDateTimeHex);
+            return tempbyMailDogrulamaKodu;
+        }
+        public void Dispose()
+        {
+            Program.busy = false;
+        }
+
+        public string Encrypt()
+        {
+            try
+            {
+                if (DestLocation == DestLocation.toNearby)
+                {
+                    _destinationFileNameWithPath = _destinationFilePath + "\\" + "__" + DestEMailAdress
+                                                   + "__ " + _destinationFileName;
+                }
+                else
+                {
+                    _destinationFileNameWithPath = Path.GetTempPath() + "\\" + _destinationFileName;
+                }
+                AesCryptoServiceProvider tdes = new AesCryptoServiceProvider();
+                tdes.BlockSize = 128;
+                tdes.KeySize = 256;
+                tdes.IV = ASCIIEncoding.Default.GetBytes("86706F87D9146EF8");
+                tdes.Key = ASCIIEncoding.Default.GetBytes(IslemKey);
+                tdes.Mode = CipherMode.CBC;
+                tdes.Padding = PaddingMode.None;
+                FileStream regfile = new FileStream(File.FullName, FileMode.Open);
+                FileStream myfile = new FileStream(_destinationFileNameWithPath, FileMode.Create);
+                myfile.Write(ASCIIEncoding.Default.GetBytes(Header), 0, Header.Length);
+                byte[] byt = new byte[128];
+                int result = 0;
+                int encPad = 0;
+                while ((result = regfile.Read(byt, 0, byt.Length)) > 0)
+                {
+                    using (ICryptoTransform ct = tdes.CreateEncryptor())
+                    {
+                        byte[] ot = ct.TransformFinalBlock(byt, 0, byt.Length);
+                        myfile.Write(ot, 0, byt.Length);
+                        if (result < 128) encPad = 128 - result;
+                        Array.Clear(byt, 0, 128);
+                    }
+                }
+                 
+                myfile.Write(ASCIIEncoding.Default.GetBytes(byMailDogrulamaKodu), 0, byMailDogrulamaKodu.Length);
+
+
+                myfile.Write(ASCIIEncoding.Default.GetBytes(PublicKey), 0, PublicKey.Length);
+                long file_length = Header.Length;
+                byte[] bytes = new byte[8];
+                ASCIIEncoding.Default.GetBytes(file_length.ToString()).CopyTo(bytes, 0);
+                myfile.Write(bytes, 0, bytes.Length);
+
+                byte[] pad = new byte[] { (byte)encPad };
+                myfile.Write(pad, 0, 1);
+                byte[] kedi = new byte[] { (byte)77, (byte)69, (byte)89 };
+                myfile.Write(kedi, 0, 3);
+                myfile.Close();
+                regfile.Close();
+                return _destinationFileNameWithPath;
+            }
+            catch (Exception ex)
+            {
+                return ex.Message;
+            }
+        }
+
+        public string Decrypt()
+        {
+            if (DestLocation == DestLocation.toNearby)
+            {
+                _destinationFileNameWithPath = _destinationFilePath + "\\" + _destinationFileName;
+            }
+            else
+            {
+                _destinationFileNameWithPath = Path.GetTempPath() + "\\" + _destinationFileName;
+            }
+
+            FileStream regfile = new FileStream(File.FullName, FileMode.Open);
+            FileStream myfile = new FileStream(_destinationFileNameWithPath, FileMode.Create);
+
+            try
+            {
+                byte[] byt = new byte[1];
+                regfile.Seek(regfile.Length - 4, SeekOrigin.Begin);
+                regfile.Read(byt, 0, 1);
+                char c = ASCIIEncoding.Default.GetString(byt)[0];
+                int encPad = (int)c;
+                byte[] buffer7 = new byte[64];
+                regfile.Seek(regfile.Length - 64 - 12, SeekOrigin.Begin);
+                regfile.Read(buffer7, 0, 64);
+                PublicKey = ASCIIEncoding.Default.GetString(buffer7).TrimStart('0');
+                string tempKarisikTarih = Helper.DecWithKey(PublicKey, xMka);
+                _processDateTime = Convert.ToDateTime(Helper.FixDate2(tempKarisikTarih.Split(new[] { "###" }, StringSplitOptions.None)[0]));
+
+                byte[] headerlenght = new byte[8];
+                regfile.Seek(regfile.Length - 12, SeekOrigin.Begin);
+                regfile.Read(headerlenght, 0, 8);
+
+                int ifl = Convert.ToInt32(ASCIIEncoding.ASCII.GetString(headerlenght));
+
+                byte[] headerByte = new byte[ifl];
+                regfile.Seek(0, SeekOrigin.Begin);
+                regfile.Read(headerByte, 0, ifl);
+                Header = Helper.DecWithKey(ASCIIEncoding.Default.GetString(headerByte), xMka);
+                string[] Haller = Header.Split(';');
+                if (eMail == Haller[0])
+                {
+                    DestEMailAdress = Haller[1];
+                }
+                else if (eMail == Haller[1])
+                {
+                    DestEMailAdress = eMail;
+                    eMail = Haller[0];
+                }
+                else
+                {
+                    return global::securKEY.Classes.Messages.NotAuthorized();
+                }
+
+                GenerateKeys();
+
+                AesCryptoServiceProvider tdes = new AesCryptoServiceProvider();
+                tdes.BlockSize = 128;
+                tdes.KeySize = 256;
+                tdes.IV = ASCIIEncoding.Default.GetBytes("86706F87D9146EF8");
+                tdes.Key = ASCIIEncoding.Default.GetBytes(IslemKey);
+                tdes.Mode = CipherMode.CBC;
+                tdes.Padding = PaddingMode.None;
+
+                byte[] b = new byte[128];
+                long duration = regfile.Length;
+                regfile.Seek(ifl, SeekOrigin.Begin); // header kadar git
+                while (regfile.Read(b, 0, b.Length) > 0)
+                {
+                    if (duration > 12 + 64 + 32)
+                    {
+                        using (ICryptoTransform ct = tdes.CreateDecryptor())
+                        {
+                            byte[] ot = ct.TransformFinalBlock(b, 0, b.Length);
+                            myfile.Write(ot, 0, b.Length);
+                        }
+                    }
+                    duration = (regfile.Length - regfile.Position);
+                }
+
+                myfile.SetLength(myfile.Length - encPad);
+
+                myfile.Close();
+                regfile.Close();
+                Helper.ProgressFormClose();
+                return _destinationFileNameWithPath;
+            }
+            catch (Exception ex)
+            {
+                myfile.Close();
+                regfile.Close();
+                Helper.ProgressFormClose();
+                return "Error: " + ex.Message;
+
+            }
+            finally
+            {
+                Helper.ProgressFormClose();
+                myfile.Close();
+                regfile.Close();
+            }
+
+        }
+
+        private FileStatus isCrypted()
+        {
+            try
+            {
+                byte[] btIslemTipi;
+                BinaryReader br;
+
+                using (br = new BinaryReader(System.IO.File.Open(File.FullName, FileMode.Open)))
+                {
+                    br.BaseStream.Seek((br.BaseStream.Length - 3), SeekOrigin.Begin);
+                    btIslemTipi = br.ReadBytes(3);
+                }
+                br.Close();
+
+                if (btIslemTipi.Length == 0)
+                {
+                    return FileStatus.isNull;
+                }
+                else if (btIslemTipi[0] == (byte)75 && btIslemTipi[1] == (byte)69 && btIslemTipi[2] == (byte)89)
+                {
+                    _destinationFileName = FFile.Name.Replace("key", "");
+                    return FileStatus.isEncrypted;
+
+                }
+                else if (btIslemTipi[0] == (byte)77 && btIslemTipi[1] == (byte)69 && btIslemTipi[2] == (byte)89)
+                {
+                    _destinationFileName = FFile.Name;
+                    _destinationFileName = _destinationFileName.Substring(2);
+                    _destinationFileName = _destinationFileName.Substring(_destinationFileName.IndexOf("__") + 2);
+                    _destinationFileName = _destinationFileName.Replace("key", "");
+                    return FileStatus.isEncrypted;
+                }
+                else
+                {
+                    _destinationFileName = FFile.Name + "key";
+                    return FileStatus.isDecrypted;
+                }
+            }
+            catch (Exception)
+            {
+                return FileStatus.isOccupied;
+            }
+        }
+    }
+}
