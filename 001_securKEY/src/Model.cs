@@ -1,12 +1,12 @@
-internal class Dokuman
+internal class Dosya
 {
-    public string FilePath { get; set; }
-    public string FileName { get; set; }
-
+    public string path { get; set; }
+    public string name { get; set; }
+    public System.IO.FileStream fs { get; set; }
 }
 internal class Klasor
 {
-    public string DosyaPath { get; set; }
-    public string DosyaName { get; set; }
+    public string path { get; set; }
+    public string name { get; set; }
 
 }

@@ -32,6 +32,10 @@ namespace SYRIVO.securKEY.Classes
             }
             else return true;
         }
+        public static bool SafeDelete(string fileName)
+        {
+            return new global::securKEY.Classes.Killer().SafeDelete(fileName);
+        }
         public static string CreateSession()
         {
             string ses = "";

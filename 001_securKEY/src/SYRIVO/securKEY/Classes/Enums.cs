@@ -1,0 +1,17 @@
+namespace SYRIVO.securKEY.Classes
+{
+    public enum FileStatus { isNull, isEncrypted, isDecrypted, isOccupied, isWebbed, isbyMailed }
+
+    public enum IslemTipi { Encrypt, Decrypt, ByMail }
+
+    public enum DestLocation { toNearby, toTemp }
+}
+
+namespace SYRIVO.securKEY.Classes.ShellHelpers { }
+
+namespace securKEY.Classes.Interop { }
+
+namespace securKEY.Clouds
+{
+    class BurnData { }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace securKEY
+{
+    public partial class FormGif : Form
+    {
+        public FormGif()
+        {
+            Text = "FormGif";
+        }
+    }
+}

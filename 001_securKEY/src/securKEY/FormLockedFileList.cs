@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace securKEY
+{
+    public partial class FormLockedFileList : Form
+    {
+        public FormLockedFileList()
+        {
+            Text = "FormLockedFileList";
+        }
+    }
+}
