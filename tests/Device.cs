@@ -5,20 +5,17 @@ using System.Runtime.InteropServices;
 namespace Tests
 {
     /// <summary>
-    /// A fresh device for one test: OKEY_DEVICE points at a new empty file in a scratch folder,
-    /// which is also the temp folder while the test runs.
+    /// A fresh device for one test: OKEY_DEVICE points at a new empty file in a scratch folder.
     /// </summary>
     public sealed class Device : IDisposable
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "sk" + Guid.NewGuid().ToString("N"));
-        private readonly string oldTmp = Environment.GetEnvironmentVariable("TMPDIR");
 
         public Device()
         {
             Directory.CreateDirectory(Folder);
             File.WriteAllText(Path.Combine(Folder, "device"), "");
             Environment.SetEnvironmentVariable("OKEY_DEVICE", Path.Combine(Folder, "device"));
-            Environment.SetEnvironmentVariable("TMPDIR", Folder);
             securKEY.Program.lang = "en-US";
         }
 
@@ -45,7 +42,6 @@ namespace Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("OKEY_DEVICE", null);
-            Environment.SetEnvironmentVariable("TMPDIR", oldTmp);
             try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
     }

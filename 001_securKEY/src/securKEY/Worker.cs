@@ -77,6 +77,10 @@ namespace securKEY
             {
                 return "Error: " + ex.Message;
             }
+            finally
+            {
+                Helper.ProgressFormClose();
+            }
         }
 
         /// <summary>
