@@ -45,17 +45,18 @@ namespace Tests
             client.Start();
             client.PushMessage(JsonConvert.SerializeObject(new PipeMessage { Type = "Hello" }));
 
-            Assert.True(Pump(() => Control<RichTextBox>("richTextBoxMessages").Text.Contains(" Hello")));
+            Assert.True(Pump(() => Control<RichTextBox>("richTextBoxMessages").Text.Contains(" Hello")), "message");
             Assert.Single(clients.Items);
 
             Control<TextBox>("textBoxMessage").Text = "reply";
-            Control<Button>("btnSend").PerformClick();
-            Assert.True(Pump(() => { lock (replies) return replies.Count == 1; }));
+            // The form hides itself, so its button is clicked through its handler.
+            typeof(FormPipeServer).GetMethod("btnSend_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(server, new object[] { null, EventArgs.Empty });
+            Assert.True(Pump(() => { lock (replies) return replies.Count == 1; }), "reply");
             Assert.Equal("Server", replies[0].Type);
             Assert.Equal("reply", replies[0].Data);
 
             client.Stop();
-            Assert.True(Pump(() => clients.Items.Count == 0));
+            Assert.True(Pump(() => clients.Items.Count == 0), "left " + string.Join(",", clients.Items.Cast<object>()));
         }
 
         [Fact]

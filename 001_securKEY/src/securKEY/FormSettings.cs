@@ -169,7 +169,7 @@ namespace securKEY
             Grup0 = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "10", Program.Pin, Program.Key));
             Grup1 = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "11", Program.Pin, Program.Key));
             Grup2 = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "13", Program.Pin, Program.Key));
-            Grup3 = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "14", Program.Pin, Program.Key));
+            Grup3 = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "15", Program.Pin, Program.Key));
             Grup1k = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "12", Program.Pin, Program.Key));
             Grup2k = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "14", Program.Pin, Program.Key));
             Grup3k = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "16", Program.Pin, Program.Key));
@@ -580,18 +580,18 @@ namespace securKEY
                 _mifare = new MiFare();
                 _mifare.Dinle(sender, e);
                 var grup0 = _mifare.GetGrup0();
-                
-                if (!ValidateSecrets(grup0))
-                {
-                    return;
-                }
-
                 var hostKey = _mifare.GetKey();
                 if (hostKey == "" && grup0 == "")
                 {
                     MessageBox.Show(Messages.MifareCouldntRead(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
+                
+                if (!ValidateSecrets(grup0))
+                {
+                    return;
+                }
+
                 // hostKey needs at least 32 characters. A shorter one throws here, and the catch
                 // shows the message and closes the form.
                 var ke1 = Marshal.PtrToStringAnsi(Oky.OD_WriteProtectedMemory(Program.Session, "1", hostKey.Substring(0, 16), Program.Pin, Program.Key, "R"));
