@@ -417,15 +417,14 @@ namespace securKEY
         }
 
         /// <summary>
-        /// Builds a value name from the local time. With a text form like "dd.MM.yyyy HH:mm:ss" the
-        /// result is yyyyMMddHHmmss followed by the millisecond, which is not zero-padded. If the
-        /// current culture formats dates without '.' or without a space before the time, the
-        /// indexing below throws.
+        /// Builds a value name from the local time, written as "dd.MM.yyyy HH:mm:ss" on every
+        /// culture. The result is yyyyMMddHHmmss followed by the millisecond, which is not
+        /// zero-padded.
         /// </summary>
         public string CreateName()
         {
             string ms = DateTime.Now.Millisecond.ToString();
-            string dt = DateTime.Now.ToString();
+            string dt = DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             string[] str = dt.Split(' ');
             string[] dtnotime = str[0].Split('.');
             string[] dttimesplit = str[1].Split(':');
