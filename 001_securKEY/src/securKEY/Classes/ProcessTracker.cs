@@ -20,6 +20,7 @@ namespace securKEY.Classes
             {
                 if (MessageBox.Show(Messages.DeleteOriginalFile(), "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     k.SafeDelete(source);
+                Helper.ProgressFormClose();
                 return;
             }
 
@@ -44,6 +45,8 @@ namespace securKEY.Classes
                     w.Encrypt(path, source, rawKey);
             }
             k.SafeDelete(path);
+            // The wait window may have opened after the worker finished.
+            Helper.ProgressFormClose();
         }
     }
 }
