@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.IO.Pipes;
 using System.Text;
@@ -222,20 +221,17 @@ namespace NamedPipeWrapper
         }
     }
 
-    /// <summary>Message &lt;-&gt; string. Callers use string; simple convertible types also work.</summary>
+    /// <summary>Message &lt;-&gt; string: every caller sends strings.</summary>
     internal static class MessageConvert
     {
         public static string ToString<T>(T value)
         {
-            if (value == null) return null;
-            return value as string ?? Convert.ToString(value, CultureInfo.InvariantCulture);
+            return (string)(object)value;
         }
 
         public static T FromString<T>(string text)
         {
-            if (typeof(T) == typeof(string) || typeof(T) == typeof(object)) return (T)(object)text;
-            if (text == null) return default(T);
-            return (T)Convert.ChangeType(text, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
+            return (T)(object)text;
         }
     }
 }
