@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using securKEY;
 using SYRIVO.securKEY.Classes;
 using Xunit;
+using Messages = securKEY.Classes.Messages;
 
 namespace Tests
 {
@@ -59,37 +60,122 @@ namespace Tests
             Assert.True(Pump(() => clients.Items.Count == 0), "left " + string.Join(",", clients.Items.Cast<object>()));
         }
 
-        [Fact]
-        public void SecControlOpensTheProtectedFileItNames()
+        // Runs secControl on the file, as its registered command does; the program that opens a
+        // copy is a script that keeps what it was given in "seen". Returns that copy's text, or
+        // the message securKEY showed instead.
+        private static string OpenThroughSecControl(Device d, string file)
         {
-            using (var d = new Device().WithKeys())
+            string bin = Path.Combine(d.Folder, "bin");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\ncp \"$1\" \"" + d.Folder + "/seen\"\n");
+            Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            string seen = Path.Combine(d.Folder, "seen");
+            File.Delete(seen);
+            string oldPath = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + oldPath);
+            using (var boxes = new MessageBoxes())
             {
-                // The program that opens the copy is a script that keeps what it was given.
-                string bin = Path.Combine(d.Folder, "bin");
-                Directory.CreateDirectory(bin);
-                File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\ncp \"$1\" \"" + d.Folder + "/seen\"\n");
-                Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
-                string oldPath = Environment.GetEnvironmentVariable("PATH");
-                Environment.SetEnvironmentVariable("PATH", bin + ":" + oldPath);
                 try
                 {
-                    string plain = Path.Combine(d.Folder, "my  notes.txt");
-                    File.WriteAllText(plain, "plain text");
-                    string protectedFile;
-                    using (Worker w = new Worker { File = new FileInfo(plain), DestLocation = DestLocation.toNearby })
-                        protectedFile = w.DoAction();
-
                     string secControl = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../004_secControl/bin/Debug/secControl.exe");
-                    Process.Start("mono", "\"" + secControl + "\" \"" + protectedFile + "\"").WaitForExit();
-
-                    Assert.True(Pump(() => File.Exists(Path.Combine(d.Folder, "seen"))));
+                    Process.Start("mono", "\"" + secControl + "\" \"" + file + "\"").WaitForExit();
+                    Pump(() => { lock (boxes.Texts) return File.Exists(seen) || boxes.Texts.Count > 0; });
                     Assert.True(Pump(() => !Program.busy));
-                    Assert.Equal("plain text", File.ReadAllText(Path.Combine(d.Folder, "seen")));
+                    return File.Exists(seen) ? File.ReadAllText(seen) : string.Join("|", boxes.Texts);
                 }
                 finally
                 {
                     Environment.SetEnvironmentVariable("PATH", oldPath);
                 }
+            }
+        }
+
+        [Fact]
+        public void SecControlOpensTheProtectedFileItNames()
+        {
+            using (var d = new Device().WithKeys())
+            {
+                string plain = Path.Combine(d.Folder, "my  notes.txt");
+                File.WriteAllText(plain, "plain text");
+                string protectedFile;
+                using (Worker w = new Worker { File = new FileInfo(plain), DestLocation = DestLocation.toNearby })
+                    protectedFile = w.DoAction();
+
+                Assert.Equal("plain text", OpenThroughSecControl(d, protectedFile));
+            }
+        }
+
+        [Fact]
+        public void ByMailFileOpensForItsRecipientAndNotForAStranger()
+        {
+            using (var d = new Device().WithKeys().Write("30", "a@example.com"))
+            {
+                string plain = Path.Combine(d.Folder, "letter.txt");
+                File.WriteAllText(plain, "for b only");
+                string mailed;
+                using (byMailWorker w = new byMailWorker { DestEMailAdress = "b@example.com", DestLocation = DestLocation.toNearby })
+                {
+                    w.File = new FileInfo(plain);
+                    mailed = w.Encrypt();
+                }
+                Assert.True(File.Exists(Path.Combine(d.Folder, "__b@example.com__ letter.txtkey")), mailed);
+
+                d.Write("30", "b@example.com");
+                Assert.Equal("for b only", OpenThroughSecControl(d, mailed));
+
+                d.Write("30", "c@example.com");
+                Assert.Equal(Messages.NotAuthorized(), OpenThroughSecControl(d, mailed));
+            }
+        }
+
+        [Fact]
+        public void MessageWhileBusyIsRefusedInTheLog()
+        {
+            var client = new NamedPipeClient<string>("securPipe");
+            client.Start();
+            Program.busy = true;
+            try
+            {
+                client.PushMessage(JsonConvert.SerializeObject(new PipeMessage { Type = "ProtectMail", Mail = new PipeMail() }));
+                Assert.True(Pump(() => Control<RichTextBox>("richTextBoxMessages").Text.Contains(" ProtectMail rejected, sorry, I'm busy...")));
+            }
+            finally
+            {
+                client.Stop();
+                Program.busy = false;
+            }
+        }
+
+        [Fact]
+        public void MailRequestsWithoutTheServiceShowTheNoticeAndTheActivationForm()
+        {
+            using (new Device().WithKeys())
+            using (var boxes = new MessageBoxes())
+            using (var timer = new Timer { Interval = 50 })
+            {
+                int activationForms = 0;
+                timer.Tick += (s, e) =>
+                {
+                    foreach (FormEPostaAktivasyon f in Application.OpenForms.OfType<FormEPostaAktivasyon>().ToList())
+                    {
+                        activationForms++;
+                        f.Close();
+                    }
+                };
+                timer.Start();
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                // The pipe server's message handler, as a client's message reaches it; the notice
+                // closes the pipe window, so each request gets a window of its own.
+                var connection = (NamedPipeConnection<string, string>)Activator.CreateInstance(typeof(NamedPipeConnection<string, string>), flags, null, new object[] { 1, "Client 1", null }, null);
+                foreach (string type in new[] { "ProtectMail", "NewMail", "UnprotectMail", "ViewMail" })
+                {
+                    var window = new FormPipeServer();
+                    IntPtr handle = ((RichTextBox)typeof(FormPipeServer).GetField("richTextBoxMessages", flags).GetValue(window)).Handle;
+                    typeof(FormPipeServer).GetMethod("Onserver_ClientMessage", flags).Invoke(window, new object[] { connection, JsonConvert.SerializeObject(new PipeMessage { Type = type, Mail = new PipeMail() }) });
+                    Assert.True(window.IsDisposed, type);
+                }
+                Assert.Equal(4, activationForms);
+                Assert.Equal(Enumerable.Repeat(Messages.MailServiceNotActivated(), 4), boxes.Texts);
             }
         }
     }

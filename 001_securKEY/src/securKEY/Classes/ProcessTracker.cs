@@ -32,8 +32,9 @@ namespace securKEY.Classes
             }
             catch (Win32Exception)
             {
-                // Mono on Linux does not shell-execute a document; xdg-open finds its program.
-                p = Process.Start(new ProcessStartInfo("xdg-open", "\"" + path + "\"") { UseShellExecute = false });
+                // Mono on Linux does not shell-execute a document; xdg-open finds its program. It
+                // gets the path with Linux separators, as MONO_IOMAP maps only Mono's own file calls.
+                p = Process.Start(new ProcessStartInfo("xdg-open", "\"" + path.Replace('\\', '/') + "\"") { UseShellExecute = false });
             }
             if (p != null)
                 p.WaitForExit();
