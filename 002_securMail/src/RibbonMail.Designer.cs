@@ -114,6 +114,9 @@ namespace securMail
 
         internal Microsoft.Office.Tools.Ribbon.RibbonTab tab1;
         internal Microsoft.Office.Tools.Ribbon.RibbonGroup group1;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnView;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnProtect;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnUnprotect;
         private System.Windows.Forms.Timer timerCheckSecurKey;
     }
 
