@@ -14,8 +14,8 @@ namespace Tests
 {
     public class PipeTests
     {
-        // One server for the whole class: the pipe "securPipe" has one owner at a time.
-        private static readonly FormPipeServer server = new FormPipeServer();
+        // One server for the test run (SecurMailTests uses it too): the pipe "securPipe" has one owner at a time.
+        internal static readonly FormPipeServer server = new FormPipeServer();
 
         private static T Control<T>(string name)
         {
