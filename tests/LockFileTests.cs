@@ -1,34 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using securKEY;
 using Xunit;
 
 namespace Tests
 {
+    /// <summary>
+    /// A lock bar for one test. It keeps what HKCU\securKEY and the two list files in the home
+    /// folder held before, and puts that back when disposed, after releasing every held file.
+    /// </summary>
+    public sealed class LockBar : IDisposable
+    {
+        private static readonly string[] Keys = { "securKEY", "securKEY\\securFile", "securKEY\\securFolder" };
+        public static readonly string FileList = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "fileList.dat");
+        public static readonly string DirectoryList = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "directoryList.dat");
+        private readonly Dictionary<string, Dictionary<string, object>> savedKeys = new Dictionary<string, Dictionary<string, object>>();
+        private readonly string[] savedLists;
+        public FormLockFile Bar;
+
+        public LockBar(Action before = null)
+        {
+            foreach (string key in Keys)
+                using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(key))
+                    savedKeys[key] = rk.GetValueNames().ToDictionary(n => n, n => rk.GetValue(n));
+            savedLists = new[] { FileList, DirectoryList }.Select(f => File.Exists(f) ? File.ReadAllText(f) : null).ToArray();
+            if (before != null) before();
+            Bar = new FormLockFile();
+            Bar.sControl.Stop();
+            Bar.formulOlustur.Stop();
+            Bar.Show();
+        }
+
+        public Control Find(string name)
+        {
+            return Bar.Controls.Find(name, true)[0];
+        }
+
+        public void Call(string handler, EventArgs e = null)
+        {
+            typeof(FormLockFile).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Bar, new object[] { null, e ?? EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Drops paths on the bar's drop area, as Explorer does, and waits for the bar's task.
+        /// </summary>
+        public void Drop(string path, Func<bool> done)
+        {
+            Call("pnltop_DragDrop", new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { path }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            Assert.True(Pump(done), "drop of " + path);
+        }
+
+        public static bool Pump(Func<bool> until, int milliseconds = 10000)
+        {
+            Stopwatch w = Stopwatch.StartNew();
+            while (!until() && w.ElapsedMilliseconds < milliseconds)
+                Application.DoEvents();
+            return until();
+        }
+
+        public static string[] Values(string key)
+        {
+            using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(key))
+                return rk.GetValueNames().Select(n => rk.GetValue(n).ToString()).ToArray();
+        }
+
+        public static string[] Lines(string list)
+        {
+            try { using (var r = new StreamReader(new FileStream(list, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))) return r.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries); }
+            catch (IOException) { return new string[0]; }
+        }
+
+        public static bool Held(string path)
+        {
+            try { File.AppendAllText(path, ""); return false; }
+            catch (IOException) { return true; }
+        }
+
+        internal List<Dosya> Open
+        {
+            get { return (List<Dosya>)typeof(FormLockFile).GetField("AcikDosyalar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bar); }
+        }
+
+        public void Dispose()
+        {
+            Bar.formulOlustur.Stop();
+            Bar.sControl.Stop();
+            foreach (Dosya d in Open.ToList())
+                d.fs.Close();
+            Bar.fileList.Close();
+            Bar.directoryList.Close();
+            Bar.cihazVarmi = false;
+            Bar.Dispose();
+            foreach (string key in Keys)
+                using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(key))
+                {
+                    foreach (string name in rk.GetValueNames())
+                        rk.DeleteValue(name);
+                    foreach (var value in savedKeys[key])
+                        rk.SetValue(value.Key, value.Value);
+                }
+            string[] lists = { FileList, DirectoryList };
+            for (int i = 0; i < 2; i++)
+                if (savedLists[i] == null) File.Delete(lists[i]);
+                else File.WriteAllText(lists[i], savedLists[i]);
+        }
+    }
+
     public class LockFileTests
     {
         [Fact]
-        public void LockedFileIsRegisteredAndHeldOpen()
+        public void DroppedFileIsHeldReadOnlyListedAndReleasedWhenDroppedAgain()
         {
             using (var d = new Device())
+            using (var lb = new LockBar())
             {
-                FormLockFile bar = new FormLockFile();
-                bar.sControl.Stop();
-                bar.formulOlustur.Stop();
-                string path = Path.Combine(d.Folder, "locked.txt");
+                string path = Path.Combine(d.Folder, "report.txt");
                 File.WriteAllText(path, "x");
+                Control strip = lb.Find("pnlBottom");
 
-                bar.SecurFileOlustur(path);
+                lb.Drop(path, () => strip.BackColor == Color.Gray);
+                Assert.Contains(path, LockBar.Values("securKEY\\securFile"));
+                Assert.Contains(path, LockBar.Lines(LockBar.FileList));
+                Assert.True(LockBar.Held(path));
+                Assert.Equal("x", File.ReadAllText(path));
 
-                Assert.True(bar.DosyaVarmi(path));
-                Assert.Throws<IOException>(() => File.AppendAllText(path, "y"));
+                strip.BackColor = Color.White;
+                lb.Drop(path, () => strip.BackColor == Color.Gray);
+                Assert.DoesNotContain(path, LockBar.Values("securKEY\\securFile"));
+                Assert.DoesNotContain(path, LockBar.Lines(LockBar.FileList));
+                Assert.False(LockBar.Held(path));
+            }
+        }
 
-                using (RegistryKey rk = Registry.CurrentUser.OpenSubKey("securKEY\\securFile", true))
-                    foreach (string name in rk.GetValueNames())
-                        if ((string)rk.GetValue(name) == path)
-                            rk.DeleteValue(name);
-                bar.fileList.Close();
-                bar.directoryList.Close();
+        [Fact]
+        public void DroppedFolderHoldsEveryFileUnderItAndReleasesThemWithTheirCount()
+        {
+            using (var d = new Device())
+            using (var lb = new LockBar())
+            using (var boxes = new MessageBoxes())
+            {
+                string folder = Path.Combine(d.Folder, "docs");
+                Directory.CreateDirectory(Path.Combine(folder, "sub"));
+                string[] files = { Path.Combine(folder, "a.txt"), Path.Combine(folder, "b.pdf"), Path.Combine(folder, "sub", "c.docx") };
+                foreach (string f in files) File.WriteAllText(f, f);
+
+                Control strip = lb.Find("pnlBottom");
+                lb.Drop(folder, () => boxes.Texts.Count == 1 && strip.BackColor == Color.White);
+                Assert.Equal("3" + securKEY.Classes.Messages.UnderProtection(), boxes.Texts[0]);
+                Assert.Contains(folder, LockBar.Values("securKEY\\securFolder"));
+                Assert.Contains(folder, LockBar.Lines(LockBar.DirectoryList));
+                Assert.All(files, f => Assert.True(LockBar.Held(f), f));
+                Assert.Equal(files.OrderBy(f => f), LockBar.Lines(LockBar.FileList).Where(f => f.StartsWith(folder)).OrderBy(f => f));
+
+                lb.Drop(folder, () => boxes.Texts.Count == 2 && strip.BackColor == Color.White);
+                Assert.Equal("3" + securKEY.Classes.Messages.NotUnderProtection(), boxes.Texts[1]);
+                Assert.DoesNotContain(folder, LockBar.Values("securKEY\\securFolder"));
+                Assert.DoesNotContain(folder, LockBar.Lines(LockBar.DirectoryList));
+                Assert.All(files, f => Assert.False(LockBar.Held(f), f));
+                Assert.False(lb.Bar.islemVarmi);
+            }
+        }
+
+        [Fact]
+        public void FileCreatedInWatchedFolderIsHeldUnlessItsExtensionIsLongAndHasKey()
+        {
+            using (var d = new Device())
+            using (var lb = new LockBar())
+            {
+                string folder = Path.Combine(d.Folder, "watched");
+                Directory.CreateDirectory(folder);
+                lb.Bar.CreateSecurFolder(folder);
+
+                // The file left alone comes first, so its event is handled before the others'.
+                string left = Path.Combine(folder, "report.pdfkey");
+                string[] held = { Path.Combine(folder, "new.txt"), Path.Combine(folder, "plain.key") };
+                foreach (string f in new[] { left }.Concat(held)) File.WriteAllText(f, "x");
+
+                Assert.True(LockBar.Pump(() => held.All(LockBar.Lines(LockBar.FileList).Contains)), "watched files listed");
+                FileStream list = lb.Bar.fileList;
+                LockBar.Pump(() => lb.Bar.fileList != list, 2000);
+                Assert.All(held, f => Assert.True(LockBar.Held(f), f));
+                Assert.All(held, f => Assert.Contains(f, LockBar.Values("securKEY\\securFile")));
+                Assert.False(LockBar.Held(left));
+                Assert.DoesNotContain(left, LockBar.Values("securKEY\\securFile"));
+            }
+        }
+
+        [Fact]
+        public void RefreshHoldsUnregisteredFilesOfRegisteredFoldersWithExtensionsLongerThanThree()
+        {
+            using (var d = new Device())
+            using (var lb = new LockBar())
+            {
+                string folder = Path.Combine(d.Folder, "refreshed");
+                Directory.CreateDirectory(folder);
+                string[] held = { Path.Combine(folder, "a.txt"), Path.Combine(folder, "b.pdfkey") };
+                string left = Path.Combine(folder, "c.js");
+                foreach (string f in held.Concat(new[] { left })) File.WriteAllText(f, "x");
+                using (RegistryKey rk = Registry.CurrentUser.CreateSubKey("securKEY\\securFolder"))
+                    rk.SetValue("refreshTest", folder);
+
+                lb.Call("pbRefresh_Click");
+                Assert.True(LockBar.Pump(() => !lb.Bar.islemVarmi), "refresh ends");
+                Assert.All(held, f => Assert.True(LockBar.Held(f), f));
+                Assert.All(held, f => Assert.Contains(f, LockBar.Values("securKEY\\securFile")));
+                Assert.All(held, f => Assert.Contains(f, LockBar.Lines(LockBar.FileList)));
+                Assert.False(LockBar.Held(left));
             }
         }
     }

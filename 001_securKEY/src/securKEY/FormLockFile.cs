@@ -944,7 +944,9 @@ namespace securKEY
                        NotifyFilters.LastAccess |
                        NotifyFilters.CreationTime;
 
-            fswn.Created += fswn_Created;
+            // One event at a time per watcher, as on Windows: Mono raises them side by side, and
+            // two files created together would get the same value name from CreateName.
+            fswn.Created += (s, e) => { lock (fswn) fswn_Created(s, e); };
         }
 
         private void fswn_Created(object sender, FileSystemEventArgs e)
