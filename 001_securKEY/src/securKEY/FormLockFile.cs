@@ -797,7 +797,9 @@ namespace securKEY
         }
 
         /// <summary>
-        /// Folder counterpart of DosyaEslestir. Restored folders also get a watcher.
+        /// Folder counterpart of DosyaEslestir. Restored folders get their watcher from
+        /// KlasorWatcherOlustur, as every registered folder does (a second watcher's fswn_Created
+        /// would wait forever for the first one's handle on each new file).
         /// </summary>
         public void KlasorEslestir()
         {
@@ -845,7 +847,6 @@ namespace securKEY
                         string name = CreateName();
                         securKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("securKEY\\securFolder");
                         securKey.SetValue(name, item);
-                        WatcherOlustur(item);
                         Thread.Sleep(100);
                     }
                 }
@@ -1059,6 +1060,9 @@ namespace securKEY
                         foreach (string folderName in securFolders.GetValueNames())
                         {
                             string path2 = securFolders.GetValue(folderName).ToString();
+                            // Each folder adds only its own files; those of the folder before are
+                            // already held and would not open again.
+                            dosyalar.Clear();
                             var files = GetDirectoryFiles(path2, "*.*", SearchOption.AllDirectories);
                             var filtered = files.Where(s => !s.StartsWith(@"C:\$Recycle"));
                             using (Microsoft.Win32.RegistryKey securFile = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("securKEY\\securFile"))
