@@ -24,6 +24,7 @@ namespace Tests
         private readonly Dictionary<string, Dictionary<string, object>> savedKeys = new Dictionary<string, Dictionary<string, object>>();
         private readonly string[] savedLists;
         public FormLockFile Bar;
+        public readonly MessageBoxes Boxes = new MessageBoxes();
 
         public LockBar(Action before = null)
         {
@@ -43,9 +44,9 @@ namespace Tests
             return Bar.Controls.Find(name, true)[0];
         }
 
-        public void Call(string handler, EventArgs e = null)
+        public void Call(string handler, object e)
         {
-            typeof(FormLockFile).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Bar, new object[] { null, e ?? EventArgs.Empty });
+            typeof(FormLockFile).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Bar, new object[] { null, e });
         }
 
         /// <summary>
@@ -90,6 +91,7 @@ namespace Tests
 
         public void Dispose()
         {
+            Boxes.Dispose();
             Bar.formulOlustur.Stop();
             Bar.sControl.Stop();
             foreach (Dosya d in Open.ToList())
@@ -144,23 +146,23 @@ namespace Tests
         {
             using (var d = new Device())
             using (var lb = new LockBar())
-            using (var boxes = new MessageBoxes())
             {
+                List<string> boxes = lb.Boxes.Texts;
                 string folder = Path.Combine(d.Folder, "docs");
                 Directory.CreateDirectory(Path.Combine(folder, "sub"));
                 string[] files = { Path.Combine(folder, "a.txt"), Path.Combine(folder, "b.pdf"), Path.Combine(folder, "sub", "c.docx") };
                 foreach (string f in files) File.WriteAllText(f, f);
 
                 Control strip = lb.Find("pnlBottom");
-                lb.Drop(folder, () => boxes.Texts.Count == 1 && strip.BackColor == Color.White);
-                Assert.Equal("3" + securKEY.Classes.Messages.UnderProtection(), boxes.Texts[0]);
+                lb.Drop(folder, () => boxes.Count == 1 && strip.BackColor == Color.White);
+                Assert.Equal("3" + securKEY.Classes.Messages.UnderProtection(), boxes[0]);
                 Assert.Contains(folder, LockBar.Values("securKEY\\securFolder"));
                 Assert.Contains(folder, LockBar.Lines(LockBar.DirectoryList));
                 Assert.All(files, f => Assert.True(LockBar.Held(f), f));
                 Assert.Equal(files.OrderBy(f => f), LockBar.Lines(LockBar.FileList).Where(f => f.StartsWith(folder)).OrderBy(f => f));
 
-                lb.Drop(folder, () => boxes.Texts.Count == 2 && strip.BackColor == Color.White);
-                Assert.Equal("3" + securKEY.Classes.Messages.NotUnderProtection(), boxes.Texts[1]);
+                lb.Drop(folder, () => boxes.Count == 2 && strip.BackColor == Color.White);
+                Assert.Equal("3" + securKEY.Classes.Messages.NotUnderProtection(), boxes[1]);
                 Assert.DoesNotContain(folder, LockBar.Values("securKEY\\securFolder"));
                 Assert.DoesNotContain(folder, LockBar.Lines(LockBar.DirectoryList));
                 Assert.All(files, f => Assert.False(LockBar.Held(f), f));
@@ -190,6 +192,7 @@ namespace Tests
                 Assert.All(held, f => Assert.Contains(f, LockBar.Values("securKEY\\securFile")));
                 Assert.False(LockBar.Held(left));
                 Assert.DoesNotContain(left, LockBar.Values("securKEY\\securFile"));
+                Assert.Empty(lb.Boxes.Texts);
             }
         }
 
@@ -199,20 +202,151 @@ namespace Tests
             using (var d = new Device())
             using (var lb = new LockBar())
             {
-                string folder = Path.Combine(d.Folder, "refreshed");
+                // Two registered folders: each one's files are taken on their own.
+                string folder = Path.Combine(d.Folder, "refreshed"), second = Path.Combine(d.Folder, "second");
                 Directory.CreateDirectory(folder);
-                string[] held = { Path.Combine(folder, "a.txt"), Path.Combine(folder, "b.pdfkey") };
+                Directory.CreateDirectory(second);
+                string[] held = { Path.Combine(folder, "a.txt"), Path.Combine(folder, "b.pdfkey"), Path.Combine(second, "d.docx") };
                 string left = Path.Combine(folder, "c.js");
                 foreach (string f in held.Concat(new[] { left })) File.WriteAllText(f, "x");
                 using (RegistryKey rk = Registry.CurrentUser.CreateSubKey("securKEY\\securFolder"))
-                    rk.SetValue("refreshTest", folder);
+                {
+                    rk.SetValue("refreshTest1", folder);
+                    rk.SetValue("refreshTest2", second);
+                }
 
-                lb.Call("pbRefresh_Click");
+                lb.Call("pbRefresh_Click", EventArgs.Empty);
                 Assert.True(LockBar.Pump(() => !lb.Bar.islemVarmi), "refresh ends");
                 Assert.All(held, f => Assert.True(LockBar.Held(f), f));
                 Assert.All(held, f => Assert.Contains(f, LockBar.Values("securKEY\\securFile")));
                 Assert.All(held, f => Assert.Contains(f, LockBar.Lines(LockBar.FileList)));
                 Assert.False(LockBar.Held(left));
+            }
+        }
+
+        [Fact]
+        public void StartRestoresListedPathsReopensFilesRestartsWatchersAndDropsVanishedValues()
+        {
+            using (var d = new Device())
+            {
+                string kept = Path.Combine(d.Folder, "kept.txt"), gone = Path.Combine(d.Folder, "gone.txt");
+                string vanished = Path.Combine(d.Folder, "vanished.txt"), folder = Path.Combine(d.Folder, "watched");
+                File.WriteAllText(kept, "x");
+                Directory.CreateDirectory(folder);
+                using (var lb = new LockBar(() =>
+                {
+                    File.WriteAllText(LockBar.FileList, kept + "\n" + gone + "\n");
+                    File.WriteAllText(LockBar.DirectoryList, folder + "\n");
+                    using (RegistryKey rk = Registry.CurrentUser.CreateSubKey("securKEY\\securFile"))
+                        rk.SetValue("startTest", vanished);
+                }))
+                {
+                    Assert.Contains(kept, LockBar.Values("securKEY\\securFile"));
+                    Assert.True(LockBar.Held(kept));
+                    Assert.DoesNotContain(gone, LockBar.Values("securKEY\\securFile"));
+                    Assert.DoesNotContain(vanished, LockBar.Values("securKEY\\securFile"));
+                    Assert.Contains(folder, LockBar.Values("securKEY\\securFolder"));
+
+                    string later = Path.Combine(folder, "later.txt");
+                    File.WriteAllText(later, "x");
+                    Assert.True(LockBar.Pump(() => LockBar.Lines(LockBar.FileList).Contains(later)), "watcher restarted");
+                    FileStream list = lb.Bar.fileList;
+                    LockBar.Pump(() => lb.Bar.fileList != list, 2000);
+                    Assert.True(LockBar.Held(later));
+
+                    // One watcher per folder: dropped again, the new file is free.
+                    lb.Drop(later, () => lb.Find("pnlBottom").BackColor == Color.Gray);
+                    Assert.False(LockBar.Held(later));
+                    Assert.Empty(lb.Boxes.Texts);
+                }
+            }
+        }
+
+        [Fact]
+        public void BottomStripCollapsesAndExpandsCloseIconHidesGearListsLockedFiles()
+        {
+            using (var d = new Device())
+            using (var lb = new LockBar())
+            {
+                string path = Path.Combine(d.Folder, "listed.txt");
+                using (RegistryKey rk = Registry.CurrentUser.CreateSubKey("securKEY\\securFile"))
+                    rk.SetValue("listTest", path);
+
+                lb.Call("pnlBottom_Click", EventArgs.Empty);
+                Assert.Equal(20, lb.Bar.Height);
+                Assert.False(lb.Find("pnltop").Visible);
+                lb.Call("pnlBottom_Click", EventArgs.Empty);
+                Assert.Equal(85, lb.Bar.Height);
+                Assert.True(lb.Find("pnltop").Visible);
+
+                lb.Call("pbSettings_Click", EventArgs.Empty);
+                using (Form list = Application.OpenForms.OfType<FormLockedFileList>().Single())
+                    Assert.Contains(path, ((ListBox)list.Controls.Find("lbDosyalar", true)[0]).Items.Cast<string>());
+
+                lb.Call("pbClose_Click", EventArgs.Empty);
+                Assert.False(lb.Bar.Visible);
+                Assert.False(lb.Bar.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void FormulaOperandsAndResultAreRewrittenEverySecond()
+        {
+            using (var d = new Device())
+            using (var lb = new LockBar())
+            {
+                using (RegistryKey rk = Registry.CurrentUser.CreateSubKey("securKEY"))
+                    rk.SetValue("SFV1", "");
+                lb.Bar.formulOlustur.Start();
+                var seen = new List<string>();
+                Assert.True(LockBar.Pump(() =>
+                {
+                    string v = (string)Registry.CurrentUser.OpenSubKey("securKEY").GetValue("SFV1");
+                    if (v != "" && !seen.Contains(v)) seen.Add(v);
+                    return seen.Count == 2;
+                }, 5000), "two values");
+
+                foreach (string v in seen)
+                {
+                    int[] n = v.Split('A').Select(int.Parse).ToArray();
+                    int sayi6 = n[0], sayi1 = n[1], sayi4 = n[2], sayi2 = n[3], sayi5 = n[4], sayi3 = n[5];
+                    bool add1 = sayi6 % 2 == 1 ? sayi4 % 2 == 1 : sayi4 <= 5;
+                    bool add2 = sayi6 % 2 == 1 ? sayi5 % 2 == 1 : sayi5 <= 5;
+                    int first = add1 ? sayi1 + sayi2 : sayi1 * sayi2;
+                    int result = add2 ? first + sayi3 : first * sayi3;
+                    Assert.Equal(8, n.Length);
+                    Assert.Equal(result, n[6]);
+                    Assert.Equal(result, n[7]);
+                }
+            }
+        }
+
+        [Fact]
+        public void DeviceCheckKeepsTheBarWhileAnOperationIsUnderWay()
+        {
+            using (var d = new Device())
+            using (var lb = new LockBar())
+            {
+                lb.Bar.islemVarmi = true;
+                File.Delete(Path.Combine(d.Folder, "device"));
+
+                lb.Call("sControl_Tick", null);
+
+                Assert.True(lb.Bar.cihazVarmi);
+                Assert.True(lb.Bar.Visible);
+            }
+        }
+
+        [Fact]
+        public void RemovingTheDeviceEndsTheProgram()
+        {
+            using (var d = new Device())
+            using (Process program = StartedProgram.Start(d.Folder))
+            {
+                Assert.True(LockBar.Pump(() => File.Exists(Path.Combine(d.Folder, "fileList.dat"))), "bar started");
+                File.Delete(Path.Combine(d.Folder, "device"));
+                Assert.True(program.WaitForExit(5000));
+                Assert.Equal(0, program.ExitCode);
             }
         }
     }
