@@ -50,7 +50,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Drops paths on the bar's drop area, as Explorer does, and waits for the bar's task.
+        /// Drops a path on the bar's drop area, as Explorer does, and waits for the bar's task.
         /// </summary>
         public void Drop(string path, Func<bool> done)
         {
@@ -345,7 +345,9 @@ namespace Tests
             {
                 Assert.True(LockBar.Pump(() => File.Exists(Path.Combine(d.Folder, "fileList.dat"))), "bar started");
                 File.Delete(Path.Combine(d.Folder, "device"));
-                Assert.True(program.WaitForExit(5000));
+                bool ended = program.WaitForExit(5000);
+                if (!ended) program.Kill();
+                Assert.True(ended);
                 Assert.Equal(0, program.ExitCode);
             }
         }
