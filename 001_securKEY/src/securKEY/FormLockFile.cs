@@ -797,7 +797,9 @@ namespace securKEY
         }
 
         /// <summary>
-        /// Folder counterpart of DosyaEslestir. Restored folders also get a watcher.
+        /// Folder counterpart of DosyaEslestir. Restored folders get their watcher from
+        /// KlasorWatcherOlustur, as every registered folder does (a second watcher's fswn_Created
+        /// would wait forever for the first one's handle on each new file).
         /// </summary>
         public void KlasorEslestir()
         {
@@ -845,7 +847,6 @@ namespace securKEY
                         string name = CreateName();
                         securKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("securKEY\\securFolder");
                         securKey.SetValue(name, item);
-                        WatcherOlustur(item);
                         Thread.Sleep(100);
                     }
                 }
@@ -944,7 +945,9 @@ namespace securKEY
                        NotifyFilters.LastAccess |
                        NotifyFilters.CreationTime;
 
-            fswn.Created += fswn_Created;
+            // One event at a time per watcher, as on Windows: Mono raises them side by side, and
+            // two files created together would get the same value name from CreateName.
+            fswn.Created += (s, e) => { lock (fswn) fswn_Created(s, e); };
         }
 
         private void fswn_Created(object sender, FileSystemEventArgs e)
@@ -1057,6 +1060,9 @@ namespace securKEY
                         foreach (string folderName in securFolders.GetValueNames())
                         {
                             string path2 = securFolders.GetValue(folderName).ToString();
+                            // Each folder adds only its own files; those of the folder before are
+                            // already held and would not open again.
+                            dosyalar.Clear();
                             var files = GetDirectoryFiles(path2, "*.*", SearchOption.AllDirectories);
                             var filtered = files.Where(s => !s.StartsWith(@"C:\$Recycle"));
                             using (Microsoft.Win32.RegistryKey securFile = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("securKEY\\securFile"))
