@@ -128,6 +128,12 @@ namespace Tests
             }
         }
 
+        // How many messages of this type the log shows as turned away while busy.
+        internal static int Rejected(string type)
+        {
+            return Control<RichTextBox>("richTextBoxMessages").Text.Split('\n').Count(l => l.Contains(" " + type + " rejected, sorry, I'm busy..."));
+        }
+
         [Fact]
         public void MessageWhileBusyIsRefusedInTheLog()
         {
@@ -136,8 +142,9 @@ namespace Tests
             Program.busy = true;
             try
             {
+                int before = Rejected("ProtectMail");
                 client.PushMessage(JsonConvert.SerializeObject(new PipeMessage { Type = "ProtectMail", Mail = new PipeMail() }));
-                Assert.True(Pump(() => Control<RichTextBox>("richTextBoxMessages").Text.Contains(" ProtectMail rejected, sorry, I'm busy...")));
+                Assert.True(Pump(() => Rejected("ProtectMail") > before));
             }
             finally
             {

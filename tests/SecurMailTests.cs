@@ -176,8 +176,10 @@ namespace Tests
                 try
                 {
                     Connected();
-                    // The request waits (securKEY is busy); the reply below answers it.
+                    // The request is turned away (securKEY is busy); the reply below answers it.
+                    int rejected = PipeTests.Rejected("ProtectMail");
                     ribbon.btnProtect.PerformClick();
+                    Assert.True(Pump(() => PipeTests.Rejected("ProtectMail") > rejected), "request");
                     byte[] body = Encoding.ASCII.GetBytes("cipherKEY");
                     var reply = new PipeMessage { Type = "ProtectMail", Data = "ok", Mail = new PipeMail { HTMLBody = body } };
                     reply.Mail.AttachmentName.Add("a.txt.key");
