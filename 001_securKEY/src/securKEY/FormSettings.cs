@@ -113,7 +113,15 @@ namespace securKEY
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.vendor-site.example");
+            try
+            {
+                System.Diagnostics.Process.Start("http://www.vendor-site.example");
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // Mono on Linux does not shell-execute a web address; xdg-open opens the browser.
+                System.Diagnostics.Process.Start("xdg-open", "http://www.vendor-site.example");
+            }
         }
 
         private void btnKopyala_Click(object sender, System.EventArgs e)
@@ -366,6 +374,8 @@ namespace securKEY
         private void btnPaylasimKlasorSec_Click(object sender, EventArgs e)
         {
             DialogResult result = folderBrowserDialog.ShowDialog();
+            // Mono leaves the focus outside the tab after the dialog.
+            btnPaylasimKlasorSec.Focus();
 
             if (result == DialogResult.OK)
             {
@@ -385,7 +395,8 @@ namespace securKEY
         private void tabPage8_Enter(object sender, EventArgs e)
         {
             // This runs every time the tab is entered, so unsaved text in the box is replaced with
-            // the saved value.
+            // the saved value. Mono enters the tab again on each click inside it; those are skipped.
+            if (tabPage8.ContainsFocus) return;
             tbPaylasimKlasoru.Text = Settings.Default.PaylasimKlasoru;
         }
 
@@ -713,9 +724,8 @@ namespace securKEY
             {
                 if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
                 {
-                    // The backup writes securKEY.jpg. Windows file names ignore case, so this
-                    // lowercase name finds the same file.
-                    string dosyayeri = folderBrowserDialog.SelectedPath + @"\securkey.jpg";
+                    // The name the backup writes.
+                    string dosyayeri = folderBrowserDialog.SelectedPath + @"\securKEY.jpg";
                     if (File.Exists(dosyayeri))
                     {
                         byte[] indir = new byte[160];
