@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -39,6 +40,8 @@ namespace Tests
 
         private void Answer()
         {
+            // A dialog component shows the same window again next time.
+            answered.RemoveWhere(f => !f.Visible);
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (f.InvokeRequired || !f.Visible || !f.Modal || !answered.Add(f)) continue;
@@ -61,13 +64,47 @@ namespace Tests
                 var boxes = All(f).Where(c => c is TextBox || c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown).OrderBy(c => c.TabIndex).ToList();
                 string[] lines = answer.Length == 0 ? new string[0] : answer.Split('\n');
                 for (int i = 0; i < lines.Length; i++) boxes[i].Text = lines[i];
-                ((IButtonControl)f.AcceptButton ?? All(f).OfType<Button>().First(b => b.Text == "OK" || b.Text == "Open")).PerformClick();
+                IButtonControl ok = f.AcceptButton ?? All(f).OfType<Button>().First(b => b.Text == "OK" || b.Text == "Open");
+                // Clicked after this tick, so that what the click opens is answered too.
+                f.BeginInvoke(new Action(ok.PerformClick));
             }
         }
 
         public void Dispose()
         {
             timer.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Puts a script named xdg-open first on PATH that writes what it was asked to open to Seen.
+    /// </summary>
+    public sealed class Opener : IDisposable
+    {
+        public readonly string Seen;
+        private readonly string oldPath = Environment.GetEnvironmentVariable("PATH");
+
+        public Opener(string folder)
+        {
+            Seen = Path.Combine(folder, "seen");
+            string bin = Path.Combine(folder, "bin");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > \"" + Seen + "\"\n");
+            Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + oldPath);
+        }
+
+        public string Opened()
+        {
+            Stopwatch w = Stopwatch.StartNew();
+            while (!File.Exists(Seen) && w.ElapsedMilliseconds < 10000)
+                System.Threading.Thread.Sleep(50);
+            return File.ReadAllText(Seen).Trim();
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("PATH", oldPath);
         }
     }
 
@@ -90,12 +127,29 @@ namespace Tests
             b.PerformClick();
         }
 
-        // Application.Exit asks every open form first; the answer keeps the test process running.
-        private static List<CloseReason> Closings(Form form)
+        // Application.Exit first asks the open windows in turn whether they may close; the first
+        // one here says no, so the request is seen and the test process keeps its windows.
+        private sealed class ExitRequests : IDisposable
         {
-            var reasons = new List<CloseReason>();
-            form.FormClosing += (s, e) => { reasons.Add(e.CloseReason); e.Cancel = e.CloseReason == CloseReason.ApplicationExitCall; };
-            return reasons;
+            public int Count;
+            private readonly List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
+
+            public ExitRequests()
+            {
+                forms.ForEach(f => f.FormClosing += Refuse);
+            }
+
+            private void Refuse(object sender, FormClosingEventArgs e)
+            {
+                if (e.CloseReason != CloseReason.ApplicationExitCall) return;
+                Count++;
+                e.Cancel = true;
+            }
+
+            public void Dispose()
+            {
+                forms.ForEach(f => f.FormClosing -= Refuse);
+            }
         }
 
         [Fact]
@@ -120,13 +174,15 @@ namespace Tests
             using (var boxes = new Dialogs())
             using (var form = new FormSettings())
             {
-                var closings = Closings(form);
                 form.Show();
                 Field<ComboBox>(form, "cbLang").SelectedItem = "Türkçe";
-                Click(form, "button2");
+                using (var exit = new ExitRequests())
+                {
+                    Click(form, "button2");
+                    Assert.Equal(1, exit.Count);
+                }
                 Assert.Equal("tr-TR", d.Read("21"));
                 Assert.Equal(new[] { Messages.RestartApp() }, boxes.Texts);
-                Assert.Equal(CloseReason.ApplicationExitCall, Assert.Single(closings));
             }
         }
 
@@ -235,6 +291,130 @@ namespace Tests
                     securKEY.Properties.Settings.Default.PaylasimKlasoru = saved;
                     securKEY.Properties.Settings.Default.Save();
                 }
+            }
+        }
+
+        [Fact]
+        public void VendorLinkOpensTheBrowser()
+        {
+            using (var d = new Device().WithKeys())
+            using (var opener = new Opener(d.Folder))
+            using (var form = new FormSettings())
+            {
+                form.Show();
+                typeof(FormSettings).GetMethod("linkLabel1_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
+                Assert.Equal("http://www.vendor-site.example", opener.Opened());
+            }
+        }
+
+        [Fact]
+        public void CopyGoesOnlyOntoABlankDeviceSwappedInWhileAsked()
+        {
+            using (var d = new Device().WithKeys().Write("5", "REQ").Write("6", "0").Write("20", "pass").Write("21", "tr-TR").Write("22", "Office")
+                .Write("23", "Q1Q1Q1Q1Q1Q1Q1Q1").Write("24", "Q2Q2Q2Q2Q2Q2Q2Q2").Write("27", "H1H1H1H1H1H1H1H1").Write("28", "H2H2H2H2H2H2H2H2")
+                .Write("30", "someone.with.a.l").Write("31", "ong@example.com").Write("33", "01.01.2024").Write("34", "01.01.2025"))
+            using (var boxes = new Dialogs())
+            using (var form = new FormSettings())
+            {
+                string[] slots = Enumerable.Range(1, 38).Select(i => i.ToString()).ToArray();
+                var expected = slots.Select(slot => d.Read(slot).Trim()).ToList();
+                string source = Environment.GetEnvironmentVariable("OKEY_DEVICE");
+                string used = Path.Combine(d.Folder, "used"), spare = Path.Combine(d.Folder, "spare");
+                File.Copy(source, used);
+                File.WriteAllText(spare, "");
+                string target = used;
+                boxes.OnMessage = text => { if (text == Messages.CopyOk()) Environment.SetEnvironmentVariable("OKEY_DEVICE", target); };
+                form.Show();
+                Click(form, "btnKopyala");
+
+                Environment.SetEnvironmentVariable("OKEY_DEVICE", source);
+                target = spare;
+                Click(form, "btnKopyala");
+                Assert.Equal(new[] { Messages.CopyOk(), Messages.NotBackupDevice(), Messages.CopyOk(), Messages.NewDeviceReady() }, boxes.Texts);
+                Assert.Equal(expected, slots.Select(slot => d.Read(slot).Trim()));
+                Assert.True(form.IsDisposed);
+            }
+        }
+
+        // The device in use sets its secret question through the button, protects a file and
+        // backs its algorithm up with the password "sifre123"; then a spare holding only the same
+        // MKA (slots 3 and 4) is plugged in. Answers the dialogs take: "First pet?\nPamuk", "",
+        // "sifre123". Returns the device file in use.
+        private static string BackUpThenPlugInASpare(Device d, FormSettings form, string backupFolder)
+        {
+            form.Show();
+            // Where the file dialog opens, instead of the folder it last used on this machine.
+            Field<OpenFileDialog>(form, "openFileDialog").InitialDirectory = d.Folder;
+            Click(form, "btnGizliSoruCevap");
+            File.WriteAllText(Path.Combine(d.Folder, "report.txt"), "quarterly numbers");
+            using (Worker w = new Worker { File = new FileInfo(Path.Combine(d.Folder, "report.txt")) })
+                w.DoAction();
+            Directory.CreateDirectory(backupFolder);
+            Field<FolderBrowserDialog>(form, "folderBrowserDialog").SelectedPath = backupFolder;
+            Click(form, "btnBackupAlgorithm");
+            Assert.True(File.Exists(Path.Combine(backupFolder, "securKEY.jpg")));
+
+            string source = Environment.GetEnvironmentVariable("OKEY_DEVICE");
+            string mka3 = d.Read("3"), mka4 = d.Read("4");
+            Environment.SetEnvironmentVariable("OKEY_DEVICE", Path.Combine(d.Folder, "spare"));
+            File.WriteAllText(Path.Combine(d.Folder, "spare"), "");
+            d.Write("3", mka3).Write("4", mka4);
+            return source;
+        }
+
+        [Fact]
+        public void AlgorithmBackupRestoresOntoASpareDeviceAfterTheSecretQuestion()
+        {
+            using (var d = new Device().WithKeys())
+            using (var boxes = new Dialogs("First pet?\nPamuk", "", "sifre123", "", d.Folder + "/report.txtkey", "Pamuk", "sifre123"))
+            using (var form = new FormSettings())
+            {
+                string source = BackUpThenPlugInASpare(d, form, Path.Combine(d.Folder, "backup"));
+                using (var exit = new ExitRequests())
+                {
+                    Click(form, "btnFromAlgorithm");
+                    Assert.Equal(1, exit.Count);
+                }
+                Assert.Equal(new[] { Messages.SecretSetupSuccess(), Messages.AlgorithmReady(), Messages.NeedValidateSecrets(), Messages.SecurKeyReadyRestartApp() }, boxes.Texts);
+                string[] slots = { "1", "2", "10", "23", "24", "25", "26", "27", "28" };
+                var restored = slots.Select(d.Read).ToList();
+                Environment.SetEnvironmentVariable("OKEY_DEVICE", source);
+                Assert.Equal(slots.Select(d.Read), restored);
+            }
+        }
+
+        [Fact]
+        public void RestoreRefusesAMissingBackupAWrongAnswerAndAWrongPassword()
+        {
+            using (var d = new Device().WithKeys())
+            using (var boxes = new Dialogs("First pet?\nPamuk", "", "sifre123", "", "", d.Folder + "/report.txtkey", "Cat", "", d.Folder + "/report.txtkey", "Pamuk", "nope"))
+            using (var form = new FormSettings())
+            {
+                BackUpThenPlugInASpare(d, form, Path.Combine(d.Folder, "backup"));
+                Field<FolderBrowserDialog>(form, "folderBrowserDialog").SelectedPath = d.Folder;
+                Click(form, "btnFromAlgorithm");
+                Field<FolderBrowserDialog>(form, "folderBrowserDialog").SelectedPath = Path.Combine(d.Folder, "backup");
+                Click(form, "btnFromAlgorithm");
+                Click(form, "btnFromAlgorithm");
+                Assert.Equal(new[] { Messages.CouldntFindAlgorithmBackupFile(), Messages.NeedValidateSecrets(), Messages.NotAuthorized3(), Messages.NeedValidateSecrets(), Messages.PasswordsDontMatch() }, boxes.Texts.Skip(2));
+                Assert.Equal("                ", d.Read("1"));
+            }
+        }
+
+        [Fact]
+        public void BackupPasswordMustBeOneToSixteenCharactersWithoutSpaces()
+        {
+            using (var d = new Device().WithKeys())
+            using (var boxes = new Dialogs("", "seventeen chars!!", "", "two words", "", ""))
+            using (var form = new FormSettings())
+            {
+                form.Show();
+                Field<FolderBrowserDialog>(form, "folderBrowserDialog").SelectedPath = d.Folder;
+                for (int i = 0; i < 3; i++)
+                    Click(form, "btnBackupAlgorithm");
+                Assert.Equal(new[] { Messages.ChipperSizeLessThen(), Messages.ChipperContainBlanks(), Messages.BlankPassword() }, boxes.Texts);
+                Assert.False(File.Exists(Path.Combine(d.Folder, "securKEY.jpg")));
+                Program.busy = false;
             }
         }
     }

@@ -76,7 +76,15 @@ namespace securKEY
             Process process = new Process();
             process.StartInfo = new ProcessStartInfo(s);
             process.EnableRaisingEvents = true;
-            process.Start();
+            try
+            {
+                process.Start();
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // Mono on Linux does not shell-execute a document; xdg-open finds its program.
+                Process.Start("xdg-open", "\"" + s + "\"");
+            }
         }
 
         private void button1_Click(object sender, EventArgs e)
