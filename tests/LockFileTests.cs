@@ -80,8 +80,10 @@ namespace Tests
 
         public static bool Held(string path)
         {
+            // Mono may throw NullReferenceException while the bar opens the file on another thread.
             try { File.AppendAllText(path, ""); return false; }
             catch (IOException) { return true; }
+            catch (NullReferenceException) { return false; }
         }
 
         internal List<Dosya> Open
@@ -188,7 +190,7 @@ namespace Tests
                 Assert.True(LockBar.Pump(() => held.All(LockBar.Lines(LockBar.FileList).Contains)), "watched files listed");
                 FileStream list = lb.Bar.fileList;
                 LockBar.Pump(() => lb.Bar.fileList != list, 2000);
-                Assert.All(held, f => Assert.True(LockBar.Held(f), f));
+                Assert.True(LockBar.Pump(() => held.All(LockBar.Held)), "watched files held");
                 Assert.All(held, f => Assert.Contains(f, LockBar.Values("securKEY\\securFile")));
                 Assert.False(LockBar.Held(left));
                 Assert.DoesNotContain(left, LockBar.Values("securKEY\\securFile"));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using NamedPipeWrapper;
 using Newtonsoft.Json;
@@ -112,11 +113,24 @@ namespace Tests
             {
                 string plain = Path.Combine(d.Folder, "letter.txt");
                 File.WriteAllText(plain, "for b only");
-                string mailed;
-                using (byMailWorker w = new byMailWorker { DestEMailAdress = "b@example.com", DestLocation = DestLocation.toNearby })
+                // The public key is the sending second sealed with the shared MKA (its slot 4
+                // half). One in sixteen begins with '0' and must be read back whole, so slot 4 is
+                // chosen to give such a key for this second.
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                string mailed = null;
+                while (mailed == null)
                 {
-                    w.File = new FileInfo(plain);
-                    mailed = w.Encrypt();
+                    using (byMailWorker w = new byMailWorker { DestEMailAdress = "b@example.com", DestLocation = DestLocation.toNearby })
+                    {
+                        w.File = new FileInfo(plain);
+                        if (((string)typeof(byMailWorker).GetField("PublicKey", flags).GetValue(w)).StartsWith("0"))
+                            mailed = w.Encrypt();
+                        string second = (string)typeof(byMailWorker).GetField("karisikTarih", flags).GetValue(w);
+                        int i = 0;
+                        while (!Helper.EncWithKey(second, Marshal.PtrToStringAnsi(Oky.OD_StrToHex(d.Read("3") + i.ToString("X16"))).Substring(32)).StartsWith("0"))
+                            i++;
+                        d.Write("4", i.ToString("X16"));
+                    }
                 }
                 Assert.True(File.Exists(Path.Combine(d.Folder, "__b@example.com__ letter.txtkey")), mailed);
 

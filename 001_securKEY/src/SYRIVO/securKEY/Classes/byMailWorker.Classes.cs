@@ -212,7 +212,9 @@ namespace SYRIVO.securKEY.Classes
                 byte[] buffer7 = new byte[64];
                 regfile.Seek(regfile.Length - 64 - 12, SeekOrigin.Begin);
                 regfile.Read(buffer7, 0, 64);
-                PublicKey = ASCIIEncoding.Default.GetString(buffer7).TrimStart('0');
+                // The key is always 64 hex characters (PadLeft(32) never pads it), so a leading
+                // '0' is part of it.
+                PublicKey = ASCIIEncoding.Default.GetString(buffer7);
                 string tempKarisikTarih = Helper.DecWithKey(PublicKey, xMka);
                 _processDateTime = Convert.ToDateTime(Helper.FixDate2(tempKarisikTarih.Split(new[] { "###" }, StringSplitOptions.None)[0]));
 
