@@ -24,7 +24,7 @@ namespace Tests
             return (T)typeof(FormPipeServer).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
         }
 
-        private static bool Pump(Func<bool> until)
+        internal static bool Pump(Func<bool> until)
         {
             Stopwatch w = Stopwatch.StartNew();
             while (!until() && w.ElapsedMilliseconds < 15000)

@@ -24,14 +24,6 @@ namespace Tests
     {
         private static readonly string Marked = Convert.ToBase64String(Encoding.ASCII.GetBytes("cipherKEY"));
 
-        private static bool Pump(Func<bool> until)
-        {
-            Stopwatch w = Stopwatch.StartNew();
-            while (!until() && w.ElapsedMilliseconds < 15000)
-                Application.DoEvents();
-            return until();
-        }
-
         private static object Private(object target, string name, params object[] args)
         {
             const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
@@ -87,7 +79,7 @@ namespace Tests
         private static void Connected()
         {
             var clients = (ISet<string>)Private(PipeTests.server, "clients");
-            Assert.True(Pump(() => clients.Count == 1), "connected");
+            Assert.True(PipeTests.Pump(() => clients.Count == 1), "connected");
         }
 
         /// <summary>Stops the ribbon's pipe client, so the server's client list is empty again.</summary>
@@ -96,7 +88,7 @@ namespace Tests
             ((NamedPipeClient<string>)Private(ribbon, "_client")).Stop();
             ribbon.Dispose();
             var clients = (ISet<string>)Private(PipeTests.server, "clients");
-            Assert.True(Pump(() => clients.Count == 0), "disconnected");
+            Assert.True(PipeTests.Pump(() => clients.Count == 0), "disconnected");
         }
 
         [Fact]
@@ -128,7 +120,7 @@ namespace Tests
                     mail.HTMLBody = html;
                     ribbon.btnProtect.PerformClick();
                     Assert.False(ribbon.btnProtect.Enabled);
-                    Assert.True(Pump(() => { lock (received) return received.Count > 0; }), "sent");
+                    Assert.True(PipeTests.Pump(() => { lock (received) return received.Count > 0; }), "sent");
                     PipeMessage sent = received[0];
                     Assert.Equal("ProtectMail", sent.Type);
                     Assert.Equal("ali@example.com;ayse@example.com", sent.Mail.To);
@@ -179,14 +171,14 @@ namespace Tests
                     // The request is turned away (securKEY is busy); the reply below answers it.
                     int rejected = PipeTests.Rejected("ProtectMail");
                     ribbon.btnProtect.PerformClick();
-                    Assert.True(Pump(() => PipeTests.Rejected("ProtectMail") > rejected), "request");
+                    Assert.True(PipeTests.Pump(() => PipeTests.Rejected("ProtectMail") > rejected), "request");
                     byte[] body = Encoding.ASCII.GetBytes("cipherKEY");
                     var reply = new PipeMessage { Type = "ProtectMail", Data = "ok", Mail = new PipeMail { HTMLBody = body } };
                     reply.Mail.AttachmentName.Add("a.txt.key");
                     reply.Mail.AttachmentData.Add(new byte[] { 1, 2, 3 });
                     ((NamedPipeServer<string>)Private(PipeTests.server, "server")).PushMessage(JsonConvert.SerializeObject(reply));
 
-                    Assert.True(Pump(() => ribbon.btnProtect.Enabled), "reply");
+                    Assert.True(PipeTests.Pump(() => ribbon.btnProtect.Enabled), "reply");
                     Assert.Equal(Marked, mail.HTMLBody);
                     Assert.Equal(1, mail.Attachments.Count);
                     Assert.Equal("a.txt.key", mail.Attachments[1].FileName);
@@ -215,7 +207,7 @@ namespace Tests
                     Connected();
                     ((TextBox)Private(PipeTests.server, "textBoxMessage")).Text = "Hello from securKEY";
                     Private(PipeTests.server, "btnSend_Click", null, EventArgs.Empty);
-                    Assert.True(Pump(() => { lock (boxes.Texts) return boxes.Texts.Contains("Hello from securKEY"); }), string.Join(",", boxes.Texts));
+                    Assert.True(PipeTests.Pump(() => { lock (boxes.Texts) return boxes.Texts.Contains("Hello from securKEY"); }), string.Join(",", boxes.Texts));
                 }
                 finally
                 {
