@@ -168,35 +168,39 @@ namespace Tests
         }
 
         [Fact]
-        public void MailRequestsWithoutTheServiceShowTheNoticeAndTheActivationForm()
+        public void MailRequestsWithoutTheServiceShowTheNoticeAndTheActivationFormAndTheServerGoesOn()
         {
-            using (new Device().WithKeys())
-            using (var boxes = new MessageBoxes())
-            using (var timer = new Timer { Interval = 50 })
+            using (var d = new Device().WithKeys())
             {
-                int activationForms = 0;
-                timer.Tick += (s, e) =>
+                using (var boxes = new MessageBoxes())
+                using (var timer = new Timer { Interval = 50 })
                 {
-                    foreach (FormEPostaAktivasyon f in Application.OpenForms.OfType<FormEPostaAktivasyon>().ToList())
+                    int activationForms = 0;
+                    timer.Tick += (s, e) =>
                     {
-                        activationForms++;
-                        f.Close();
-                    }
-                };
-                timer.Start();
-                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-                // The pipe server's message handler, as a client's message reaches it; the notice
-                // closes the pipe window, so each request gets a window of its own.
-                var connection = (NamedPipeConnection<string, string>)Activator.CreateInstance(typeof(NamedPipeConnection<string, string>), flags, null, new object[] { 1, "Client 1", null }, null);
-                foreach (string type in new[] { "ProtectMail", "NewMail", "UnprotectMail", "ViewMail" })
-                {
-                    var window = new FormPipeServer();
-                    IntPtr handle = ((RichTextBox)typeof(FormPipeServer).GetField("richTextBoxMessages", flags).GetValue(window)).Handle;
-                    typeof(FormPipeServer).GetMethod("Onserver_ClientMessage", flags).Invoke(window, new object[] { connection, JsonConvert.SerializeObject(new PipeMessage { Type = type, Mail = new PipeMail() }) });
-                    Assert.True(window.IsDisposed, type);
+                        foreach (FormEPostaAktivasyon f in Application.OpenForms.OfType<FormEPostaAktivasyon>().ToList())
+                        {
+                            activationForms++;
+                            f.Close();
+                        }
+                    };
+                    timer.Start();
+                    var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                    // The pipe server's message handler, as a client's message reaches it.
+                    var connection = (NamedPipeConnection<string, string>)Activator.CreateInstance(typeof(NamedPipeConnection<string, string>), flags, null, new object[] { 1, "Client 1", null }, null);
+                    foreach (string type in new[] { "ProtectMail", "NewMail", "UnprotectMail", "ViewMail" })
+                        typeof(FormPipeServer).GetMethod("Onserver_ClientMessage", flags).Invoke(server, new object[] { connection, JsonConvert.SerializeObject(new PipeMessage { Type = type, Mail = new PipeMail() }) });
+                    Assert.Equal(4, activationForms);
+                    Assert.Equal(Enumerable.Repeat(Messages.MailServiceNotActivated(), 4), boxes.Texts);
                 }
-                Assert.Equal(4, activationForms);
-                Assert.Equal(Enumerable.Repeat(Messages.MailServiceNotActivated(), 4), boxes.Texts);
+                Assert.False(server.IsDisposed);
+
+                string plain = Path.Combine(d.Folder, "after mail.txt");
+                File.WriteAllText(plain, "still served");
+                string protectedFile;
+                using (Worker w = new Worker { File = new FileInfo(plain), DestLocation = DestLocation.toNearby })
+                    protectedFile = w.DoAction();
+                Assert.Equal("still served", OpenThroughSecControl(d, protectedFile));
             }
         }
     }

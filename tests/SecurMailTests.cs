@@ -217,7 +217,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TimerShowsWhetherSecurKeyRuns()
+        public void RibbonLoadedBeforeSecurKeyShowsWhetherItRunsAndThenSendsProtect()
         {
             Outlook.MailItem mail;
             RibbonMail ribbon = Open("<p>Merhaba</p>", out mail);
@@ -230,8 +230,21 @@ namespace Tests
                 Private(ribbon, "timerCheckSecurKey_Tick", null, EventArgs.Empty);
                 Assert.Equal("Protect Mail", ribbon.btnProtect.Label);
                 Assert.True(ribbon.btnView.Enabled && ribbon.btnProtect.Enabled && ribbon.btnUnprotect.Enabled);
+
+                // securKEY turns the request away while busy, so it opens no activation screen here.
+                securKEY.Program.busy = true;
+                try
+                {
+                    int rejected = PipeTests.Rejected("ProtectMail");
+                    ribbon.btnProtect.PerformClick();
+                    Assert.True(PipeTests.Pump(() => PipeTests.Rejected("ProtectMail") > rejected), "sent");
+                }
+                finally
+                {
+                    securKEY.Program.busy = false;
+                    Close(ribbon);
+                }
             }
-            ribbon.Dispose();
         }
     }
 }

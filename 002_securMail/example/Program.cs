@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Office.Tools.Ribbon;
@@ -9,8 +10,9 @@ namespace securMailExample
 {
     /// <summary>
     /// Does Outlook's part for the add-in, on the Outlook stand-in: opens one mail, loads the
-    /// add-in's mail ribbon, presses one of its buttons and keeps running (until Ctrl+C) so
-    /// securKEY's replies, message boxes and the ribbon's timer work.
+    /// add-in's mail ribbon, presses one of its buttons (again for each line read: Enter) and
+    /// keeps running (until Ctrl+C) so securKEY's replies, message boxes and the ribbon's timer
+    /// work.
     /// Arguments: protect|unprotect|view recipient subject body.html [attachment...]
     /// </summary>
     static class Program
@@ -40,9 +42,21 @@ namespace securMailExample
             ribbon.PerformLoad();
 
             RibbonButton button = args[0] == "protect" ? ribbon.btnProtect : args[0] == "unprotect" ? ribbon.btnUnprotect : ribbon.btnView;
+            Press(button);
+
+            // Each line read (Enter) presses the button again, on the ribbon's thread.
+            var presses = new ConcurrentQueue<string>();
+            new System.Threading.Thread(() => { string line; while ((line = Console.ReadLine()) != null) presses.Enqueue(line); }) { IsBackground = true }.Start();
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { string line; while (presses.TryDequeue(out line)) Press(button); };
+            timer.Start();
+            Application.Run();
+        }
+
+        static void Press(RibbonButton button)
+        {
             Console.WriteLine("Pressing \"" + button.Label.Replace("\n", " ") + "\"" + (button.Enabled ? "" : " (disabled)"));
             button.PerformClick();
-            Application.Run();
         }
     }
 }

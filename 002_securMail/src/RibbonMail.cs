@@ -19,19 +19,20 @@ namespace securMail
         private readonly NamedPipeClient<string> _client = new NamedPipeClient<string>("securPipe");
 
         /// <summary>
-        /// Pipe handlers are attached and the client started only if the companion process exists
-        /// when the ribbon loads.
+        /// Pipe handlers are attached and the client started whether or not the companion process
+        /// exists when the ribbon loads; the client keeps trying until the server is there. The
+        /// buttons are enabled only if the process exists.
         /// </summary>
         private void RibbonMail_Load(object sender, RibbonUIEventArgs e)
         {
+            _client.ServerMessage += _client_ServerMessage;
+            _client.Disconnected += _client_Disconnected;
+            _client.Error += _client_Error;
+
+            _client.Start();
             if (Process.GetProcessesByName("securKEY").Any())
             {
                 securKEYRunning();
-                _client.ServerMessage += _client_ServerMessage;
-                _client.Disconnected += _client_Disconnected;
-                _client.Error += _client_Error;
-
-                _client.Start();
             }
             else
             {

@@ -88,7 +88,6 @@ namespace securKEY
             if (!isMailActive())
             {
                 MessageBox.Show(Classes.Messages.MailServiceNotActivated(), "Warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, TopMostOption);
-                this.Close();
                 FormEPostaAktivasyon f = new FormEPostaAktivasyon();
                 f.ShowDialog();
             }
@@ -110,7 +109,6 @@ namespace securKEY
             if (!isMailActive())
             {
                 MessageBox.Show(Classes.Messages.MailServiceNotActivated(), "Warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, TopMostOption);
-                this.Close();
                 FormEPostaAktivasyon f = new FormEPostaAktivasyon();
                 f.ShowDialog();
             }
@@ -133,7 +131,6 @@ namespace securKEY
             if (!isMailActive())
             {
                 MessageBox.Show(Classes.Messages.MailServiceNotActivated(), "Warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, TopMostOption);
-                this.Close();
                 FormEPostaAktivasyon f = new FormEPostaAktivasyon();
                 f.ShowDialog();
             }
