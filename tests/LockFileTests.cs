@@ -169,6 +169,12 @@ namespace Tests
                 Assert.DoesNotContain(folder, LockBar.Lines(LockBar.DirectoryList));
                 Assert.All(files, f => Assert.False(LockBar.Held(f), f));
                 Assert.False(lb.Bar.islemVarmi);
+
+                // Its watcher is stopped: a file made there now stays free.
+                string later = Path.Combine(folder, "later.txt");
+                File.WriteAllText(later, "x");
+                Assert.False(LockBar.Pump(() => LockBar.Values("securKEY\\securFile").Contains(later), 1500), "released folder watched");
+                Assert.False(LockBar.Held(later));
             }
         }
 
@@ -233,12 +239,14 @@ namespace Tests
             {
                 string kept = Path.Combine(d.Folder, "kept.txt"), gone = Path.Combine(d.Folder, "gone.txt");
                 string vanished = Path.Combine(d.Folder, "vanished.txt"), folder = Path.Combine(d.Folder, "watched");
+                string sub = Path.Combine(folder, "sub");
                 File.WriteAllText(kept, "x");
-                Directory.CreateDirectory(folder);
+                Directory.CreateDirectory(sub);
                 using (var lb = new LockBar(() =>
                 {
                     File.WriteAllText(LockBar.FileList, kept + "\n" + gone + "\n");
-                    File.WriteAllText(LockBar.DirectoryList, folder + "\n");
+                    // A subfolder made in a watched folder is registered on its own too.
+                    File.WriteAllText(LockBar.DirectoryList, folder + "\n" + sub + "\n");
                     using (RegistryKey rk = Registry.CurrentUser.CreateSubKey("securKEY\\securFile"))
                         rk.SetValue("startTest", vanished);
                 }))
@@ -259,6 +267,17 @@ namespace Tests
                     // One watcher per folder: dropped again, the new file is free.
                     lb.Drop(later, () => lb.Find("pnlBottom").BackColor == Color.Gray);
                     Assert.False(LockBar.Held(later));
+
+                    // One watcher per place on disk: the subfolder's new file is held and listed
+                    // once, and dropped, it is free (a second watcher's handler would take it).
+                    string inSub = Path.Combine(sub, "inner.txt");
+                    File.WriteAllText(inSub, "x");
+                    Assert.True(LockBar.Pump(() => LockBar.Lines(LockBar.FileList).Contains(inSub)), "subfolder watched");
+                    Assert.True(LockBar.Pump(() => LockBar.Held(inSub)), "subfolder file held");
+                    Assert.Single(LockBar.Lines(LockBar.FileList), inSub);
+                    lb.Find("pnlBottom").BackColor = Color.White;
+                    lb.Drop(inSub, () => lb.Find("pnlBottom").BackColor == Color.Gray);
+                    Assert.False(LockBar.Pump(() => LockBar.Held(inSub), 1500), "subfolder file held twice");
                     Assert.Empty(lb.Boxes.Texts);
                 }
             }

@@ -44,6 +44,11 @@ namespace securKEY
         private List<Dosya> AcikDosyalar = new List<Dosya>();
         private List<Klasor> KayitliKlasorler = new List<Klasor>();
         /// <summary>
+        /// Each folder's watcher, by its trimmed path. WatcherOlustur adds it; SecurFolderIptalEt
+        /// stops it when the folder is released.
+        /// </summary>
+        private readonly Dictionary<string, FileSystemWatcher> watchers = new Dictionary<string, FileSystemWatcher>();
+        /// <summary>
         /// When false, FindFileSecurFolder skips its summary message box. The watcher path clears
         /// it, so watcher-driven protection runs silently.
         /// </summary>
@@ -560,6 +565,16 @@ namespace securKEY
                         if (dosyaHash == xhash)
                         {
                             rk.DeleteValue(klsr.name);
+                            lock (watchers)
+                            {
+                                FileSystemWatcher fswn;
+                                if (watchers.TryGetValue(klsr.path.Trim(), out fswn))
+                                {
+                                    fswn.EnableRaisingEvents = false;
+                                    fswn.Dispose();
+                                    watchers.Remove(klsr.path.Trim());
+                                }
+                            }
                             SecurFileDosyaSil(Path);
                             break;
                         }
@@ -906,12 +921,17 @@ namespace securKEY
                 {
                     if (securFolders != null)
                     {
+                        List<string> yollar = securFolders.GetValueNames().Select(n => securFolders.GetValue(n).ToString().Trim().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).ToList();
                         foreach (string folderName in securFolders.GetValueNames())
                         {
                             klasor.name = folderName;
                             klasor.path = securFolders.GetValue(folderName).ToString();
                             KayitliKlasorler.Add(klasor);
-                            WatcherOlustur(klasor.path);
+                            // One watcher for each place on disk: a folder under another registered
+                            // folder is covered by that folder's watcher (IncludeSubdirectories).
+                            string yol = klasor.path.Trim().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                            if (!yollar.Any(y => y != yol && yol.StartsWith(y)))
+                                WatcherOlustur(klasor.path);
                         }
                     }
                 }
@@ -926,9 +946,9 @@ namespace securKEY
         #region Kontrole Dosya Ekleme
 
         /// <summary>
-        /// The watcher is not stored anywhere here. Only Created is handled, and it fires on a pool
-        /// thread. IncludeSubdirectories means files in folders created later under path are also
-        /// reported.
+        /// The watcher is kept in watchers under the trimmed path. Only Created is handled, and it
+        /// fires on a pool thread. IncludeSubdirectories means files in folders created later under
+        /// path are also reported.
         /// </summary>
         public void WatcherOlustur(string path)
         {
@@ -948,6 +968,8 @@ namespace securKEY
             // One event at a time per watcher, as on Windows: Mono raises them side by side, and
             // two files created together would get the same value name from CreateName.
             fswn.Created += (s, e) => { lock (fswn) fswn_Created(s, e); };
+            lock (watchers)
+                watchers[path.Trim()] = fswn;
         }
 
         private void fswn_Created(object sender, FileSystemEventArgs e)
