@@ -26,7 +26,7 @@ namespace Tests
         }
 
         // The first window named exactly so, waiting up to ten seconds for it; "" if none came.
-        private static string Window(string name)
+        internal static string Window(string name)
         {
             Stopwatch w = Stopwatch.StartNew();
             string found;
@@ -41,9 +41,9 @@ namespace Tests
         }
 
         // A home of its own keeps the file dialog from starting in a missing ~/Desktop.
-        private static Process StartMedia(string home)
+        internal static Process StartMedia(string home, string screen = "media")
         {
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Output, "securKEY.exe") + "\" media") { UseShellExecute = false };
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Output, "securKEY.exe") + "\" " + screen) { UseShellExecute = false };
             start.EnvironmentVariables["HOME"] = home;
             return Process.Start(start);
         }

@@ -187,6 +187,24 @@ namespace Tests
         }
 
         [Fact]
+        public void SettingsScreenIsTurkishOnATurkishDevice()
+        {
+            using (var d = new Device().WithKeys().Write("21", "tr-TR"))
+            {
+                Process program = MediaTests.StartMedia(d.Folder, "settings");
+                try
+                {
+                    Assert.NotEqual("", MediaTests.Window("Ayarlar"));
+                    Assert.NotEqual("", MediaTests.Window("Genel"));
+                }
+                finally
+                {
+                    program.Kill();
+                }
+            }
+        }
+
+        [Fact]
         public void PasswordChangesOnlyWithTheOldPasswordAndTwoEqualNewOnes()
         {
             using (var d = new Device().WithKeys().Write("20", "old pass"))
@@ -384,10 +402,10 @@ namespace Tests
         }
 
         [Fact]
-        public void RestoreRefusesAMissingBackupAWrongAnswerAndAWrongPassword()
+        public void RestoreRefusesAMissingBackupAWrongAnswerAndAWrongPasswordThenRestoresOnTheNextTry()
         {
             using (var d = new Device().WithKeys())
-            using (var boxes = new Dialogs("First pet?\nPamuk", "", "sifre123", "", "", d.Folder + "/report.txtkey", "Cat", "", d.Folder + "/report.txtkey", "Pamuk", "nope"))
+            using (var boxes = new Dialogs("First pet?\nPamuk", "", "sifre123", "", "", d.Folder + "/report.txtkey", "Cat", "", d.Folder + "/report.txtkey", "Pamuk", "nope", "", d.Folder + "/report.txtkey", "Pamuk", "sifre123"))
             using (var form = new FormSettings())
             {
                 BackUpThenPlugInASpare(d, form, Path.Combine(d.Folder, "backup"));
@@ -398,6 +416,15 @@ namespace Tests
                 Click(form, "btnFromAlgorithm");
                 Assert.Equal(new[] { Messages.CouldntFindAlgorithmBackupFile(), Messages.NeedValidateSecrets(), Messages.NotAuthorized3(), Messages.NeedValidateSecrets(), Messages.PasswordsDontMatch() }, boxes.Texts.Skip(2));
                 Assert.Equal("                ", d.Read("1"));
+
+                // The refused try has let the backup file go, so the next one in this screen restores.
+                using (var exit = new ExitRequests())
+                {
+                    Click(form, "btnFromAlgorithm");
+                    Assert.Equal(1, exit.Count);
+                }
+                Assert.Equal(new[] { Messages.NeedValidateSecrets(), Messages.SecurKeyReadyRestartApp() }, boxes.Texts.Skip(7));
+                Assert.Equal("0123456789ABCDEF", d.Read("1"));
             }
         }
 

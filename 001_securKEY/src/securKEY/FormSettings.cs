@@ -773,6 +773,7 @@ namespace securKEY
                         string sifre = Microsoft.VisualBasic.Interaction.InputBox(Messages.PutAlgorithmPassword(), "Algorithm Secret", "", x, y);
                         if (eyar != sifre)
                         {
+                            _fileIn.Close();
                             MessageBox.Show(Messages.PasswordsDontMatch(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             return;
                         }
