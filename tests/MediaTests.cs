@@ -1,15 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using securKEY;
 using Xunit;
 
 namespace Tests
 {
     /// <summary>
-    /// The media screen reads the media folder beside the program, so these tests start the
-    /// program the README way ("securKEY media") and use its window through xdotool: Mono names
-    /// each control's X window after its text.
+    /// The media screen reads the media folder beside the program, so the buttons' test starts
+    /// the program the README way ("securKEY media") and uses its window through xdotool: Mono
+    /// names each control's X window after its text. The timing test reads its message, so it
+    /// runs the screen in this process.
     /// </summary>
     public class MediaTests
     {
@@ -75,27 +79,45 @@ namespace Tests
         }
 
         [Fact]
-        public void TimingButtonRunsTheDeviceOverTheChosenFileAndShowsTheTime()
+        public void TimingButtonRunsTheDeviceOverTheChosenFileEachTimeAndShowsTheWholeTime()
         {
+            // 16000 blocks of 12 bytes: each run takes more than a second, so the whole time is more
+            // than its milliseconds part.
             using (var d = new Device().WithKeys())
+            using (var boxes = new Dialogs(Path.Combine(d.Folder, "sample.bin"), Path.Combine(d.Folder, "sample.bin")))
             {
                 string chosen = Path.Combine(d.Folder, "sample.bin");
-                File.WriteAllBytes(chosen, Enumerable.Range(0, 100).Select(i => (byte)i).ToArray());
-                Process program = StartMedia(d.Folder);
+                File.WriteAllBytes(chosen, Enumerable.Range(0, 16000 * 12).Select(i => (byte)i).ToArray());
+                // The screen lists the media folder beside the program, here the test host's.
+                string media = Path.Combine(Application.StartupPath, "media");
+                bool made = !Directory.Exists(media);
+                Directory.CreateDirectory(media);
                 try
                 {
-                    ClickWindow("Encrypt a file...");
-                    Assert.NotEqual("", Window("Open"));
-                    Xdotool("type --delay 20 \"" + chosen + "\"");
-                    Xdotool("key Return");
-                    // The message with the time has the only OK button.
-                    Assert.NotEqual("", Window("OK"));
-                    // One 16-byte answer of the device for each 12 bytes read: 9 for 100 bytes.
-                    Assert.Equal(9 * 16, new FileInfo(chosen + "X").Length);
+                    var form = new FormMedia();
+                    // Where the file dialog opens, instead of a missing ~/Desktop.
+                    ((OpenFileDialog)typeof(FormMedia).GetField("openFileDialog1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).InitialDirectory = d.Folder;
+                    form.Show();
+                    var runs = new List<long>();
+                    for (int run = 0; run < 2; run++)
+                    {
+                        Stopwatch w = Stopwatch.StartNew();
+                        ((Button)form.Controls.Find("button1", true)[0]).PerformClick();
+                        runs.Add(w.ElapsedMilliseconds);
+                    }
+                    Assert.Equal(2, boxes.Texts.Count);
+                    for (int run = 0; run < 2; run++)
+                    {
+                        long shown = long.Parse(boxes.Texts[run].Substring("Bitti, süre: ".Length));
+                        Assert.InRange(shown, 1000, runs[run]);
+                    }
+                    // One 16-byte answer of the device for each 12 bytes read.
+                    Assert.Equal(16000 * 16, new FileInfo(chosen + "X").Length);
+                    form.Dispose();
                 }
                 finally
                 {
-                    program.Kill();
+                    if (made) Directory.Delete(media);
                 }
             }
         }

@@ -99,6 +99,7 @@ namespace securKEY
                 byte[] b = new byte[12];
                 int oOku = 0;
                 Stopwatch sw = new Stopwatch();
+                pb.Value = 0;
                 sw.Start();
                 while ((oOku = okunacak.Read(b, 0, b.Length)) > 0)
                 {
@@ -113,7 +114,7 @@ namespace securKEY
                 sw.Stop();
                 okunacak.Close();
                 yazilacak.Close();
-                MessageBox.Show("Bitti, süre: " + sw.Elapsed.Milliseconds);
+                MessageBox.Show("Bitti, süre: " + sw.ElapsedMilliseconds);
             }
         }
     }
