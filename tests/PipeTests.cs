@@ -124,7 +124,10 @@ namespace Tests
                     {
                         w.File = new FileInfo(plain);
                         if (((string)typeof(byMailWorker).GetField("PublicKey", flags).GetValue(w)).StartsWith("0"))
+                        {
                             mailed = w.Encrypt();
+                            continue;
+                        }
                         string second = (string)typeof(byMailWorker).GetField("karisikTarih", flags).GetValue(w);
                         int i = 0;
                         while (!Helper.EncWithKey(second, Marshal.PtrToStringAnsi(Oky.OD_StrToHex(d.Read("3") + i.ToString("X16"))).Substring(32)).StartsWith("0"))
