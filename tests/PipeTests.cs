@@ -91,19 +91,20 @@ namespace Tests
             }
         }
 
+        // A file of this name and text in the device's folder, protected beside it.
+        private static string Protected(Device d, string name, string text)
+        {
+            string plain = Path.Combine(d.Folder, name);
+            File.WriteAllText(plain, text);
+            using (Worker w = new Worker { File = new FileInfo(plain), DestLocation = DestLocation.toNearby })
+                return w.DoAction();
+        }
+
         [Fact]
         public void SecControlOpensTheProtectedFileItNames()
         {
             using (var d = new Device().WithKeys())
-            {
-                string plain = Path.Combine(d.Folder, "my  notes.txt");
-                File.WriteAllText(plain, "plain text");
-                string protectedFile;
-                using (Worker w = new Worker { File = new FileInfo(plain), DestLocation = DestLocation.toNearby })
-                    protectedFile = w.DoAction();
-
-                Assert.Equal("plain text", OpenThroughSecControl(d, protectedFile));
-            }
+                Assert.Equal("plain text", OpenThroughSecControl(d, Protected(d, "my  notes.txt", "plain text")));
         }
 
         [Fact]
@@ -197,13 +198,7 @@ namespace Tests
                     Assert.Equal(Enumerable.Repeat(Messages.MailServiceNotActivated(), 4), boxes.Texts);
                 }
                 Assert.False(server.IsDisposed);
-
-                string plain = Path.Combine(d.Folder, "after mail.txt");
-                File.WriteAllText(plain, "still served");
-                string protectedFile;
-                using (Worker w = new Worker { File = new FileInfo(plain), DestLocation = DestLocation.toNearby })
-                    protectedFile = w.DoAction();
-                Assert.Equal("still served", OpenThroughSecControl(d, protectedFile));
+                Assert.Equal("still served", OpenThroughSecControl(d, Protected(d, "after mail.txt", "still served")));
             }
         }
     }
