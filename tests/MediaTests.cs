@@ -45,7 +45,7 @@ namespace Tests
         }
 
         // A home of its own keeps the file dialog from starting in a missing ~/Desktop.
-        internal static Process StartMedia(string home, string screen = "media")
+        internal static Process StartScreen(string home, string screen)
         {
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Output, "securKEY.exe") + "\" " + screen) { UseShellExecute = false };
             start.EnvironmentVariables["HOME"] = home;
@@ -61,7 +61,7 @@ namespace Tests
             using (var opener = new Opener(d.Folder))
             {
                 foreach (string f in files) File.WriteAllText(Path.Combine(media, f), f);
-                Process program = StartMedia(d.Folder);
+                Process program = StartScreen(d.Folder, "media");
                 try
                 {
                     Assert.NotEqual("", Window("Guide"));

@@ -191,7 +191,7 @@ namespace Tests
         {
             using (var d = new Device().WithKeys().Write("21", "tr-TR"))
             {
-                Process program = MediaTests.StartMedia(d.Folder, "settings");
+                Process program = MediaTests.StartScreen(d.Folder, "settings");
                 try
                 {
                     Assert.NotEqual("", MediaTests.Window("Ayarlar"));

@@ -921,7 +921,9 @@ namespace securKEY
                 {
                     if (securFolders != null)
                     {
-                        List<string> yollar = securFolders.GetValueNames().Select(n => securFolders.GetValue(n).ToString().Trim().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).ToList();
+                        // A folder's path ending in one separator, so that a prefix is a parent folder.
+                        Func<string, string> yolu = p => p.Trim().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        List<string> yollar = securFolders.GetValueNames().Select(n => yolu(securFolders.GetValue(n).ToString())).ToList();
                         foreach (string folderName in securFolders.GetValueNames())
                         {
                             klasor.name = folderName;
@@ -929,7 +931,7 @@ namespace securKEY
                             KayitliKlasorler.Add(klasor);
                             // One watcher for each place on disk: a folder under another registered
                             // folder is covered by that folder's watcher (IncludeSubdirectories).
-                            string yol = klasor.path.Trim().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                            string yol = yolu(klasor.path);
                             if (!yollar.Any(y => y != yol && yol.StartsWith(y)))
                                 WatcherOlustur(klasor.path);
                         }
