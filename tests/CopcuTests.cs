@@ -17,7 +17,9 @@ namespace Tests
                 Directory.CreateDirectory(sub);
                 string[] wiped = { Path.Combine(d.Folder, "tmpA.txt"), Path.Combine(d.Folder, "b.tmp") };
                 string[] kept = { Path.Combine(d.Folder, "keep.txt"), Path.Combine(sub, "tmpC.txt"), Path.Combine(sub, "d.tmp") };
-                foreach (string f in wiped.Concat(kept)) File.WriteAllText(f, "secret");
+                // Longer than the text one pass writes, so every byte must be written over.
+                string text = string.Concat(Enumerable.Repeat("secret ", 300));
+                foreach (string f in wiped.Concat(kept)) File.WriteAllText(f, text);
                 // A second name for tmpA.txt outside the cleaner's reach shows what was written into it.
                 string link = Path.Combine(sub, "link");
                 Process.Start("ln", "\"" + wiped[0] + "\" \"" + link + "\"").WaitForExit();
@@ -38,9 +40,9 @@ namespace Tests
                     }
                 }
 
-                Assert.All(kept, f => Assert.Equal("secret", File.ReadAllText(f)));
-                string overwritten = File.ReadAllText(link).Trim();
-                Assert.Equal(15 * 36, overwritten.Length);
+                Assert.All(kept, f => Assert.Equal(text, File.ReadAllText(f)));
+                string overwritten = File.ReadAllText(link);
+                Assert.Equal(text.Length, overwritten.Length);
                 Assert.DoesNotContain("secret", overwritten);
             }
         }

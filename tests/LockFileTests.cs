@@ -192,6 +192,10 @@ namespace Tests
                 string left = Path.Combine(folder, "report.pdfkey");
                 string[] held = { Path.Combine(folder, "new.txt"), Path.Combine(folder, "plain.key") };
                 foreach (string f in new[] { left }.Concat(held)) File.WriteAllText(f, "x");
+                // A file gone before its event is handled is no folder.
+                string gone = Path.Combine(folder, "short.tmp");
+                File.WriteAllText(gone, "x");
+                File.Delete(gone);
 
                 Assert.True(LockBar.Pump(() => held.All(LockBar.Lines(LockBar.FileList).Contains)), "watched files listed");
                 FileStream list = lb.Bar.fileList;
@@ -200,6 +204,7 @@ namespace Tests
                 Assert.All(held, f => Assert.Contains(f, LockBar.Values("securKEY\\securFile")));
                 Assert.False(LockBar.Held(left));
                 Assert.DoesNotContain(left, LockBar.Values("securKEY\\securFile"));
+                Assert.False(LockBar.Pump(() => LockBar.Values("securKEY\\securFolder").Contains(gone), 1500), "registered as a folder");
                 Assert.Empty(lb.Boxes.Texts);
             }
         }

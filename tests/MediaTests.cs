@@ -98,6 +98,8 @@ namespace Tests
                     // Where the file dialog opens, instead of a missing ~/Desktop.
                     ((OpenFileDialog)typeof(FormMedia).GetField("openFileDialog1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).InitialDirectory = d.Folder;
                     form.Show();
+                    // An output left by an earlier, longer run is written anew.
+                    File.WriteAllBytes(chosen + "X", new byte[16000 * 16 + 100]);
                     var runs = new List<long>();
                     for (int run = 0; run < 2; run++)
                     {

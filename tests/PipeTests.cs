@@ -136,7 +136,7 @@ namespace Tests
                         d.Write("4", i.ToString("X16"));
                     }
                 }
-                Assert.True(File.Exists(Path.Combine(d.Folder, "__b@example.com__ letter.txtkey")), mailed);
+                Assert.True(File.Exists(Path.Combine(d.Folder, "__b@example.com__letter.txtkey")), mailed);
 
                 d.Write("30", "b@example.com");
                 Assert.Equal("for b only", OpenThroughSecControl(d, mailed));

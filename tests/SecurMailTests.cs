@@ -161,24 +161,39 @@ namespace Tests
             File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
             File.WriteAllText(Path.Combine(folder, "b.txt"), "b");
             using (new SecurKeyProcess())
+            using (MessageBoxes boxes = new MessageBoxes())
             {
                 Outlook.MailItem mail;
                 RibbonMail ribbon = Open("<p>Merhaba</p>", out mail, Path.Combine(folder, "a.txt"), Path.Combine(folder, "b.txt"));
+                var server = (NamedPipeServer<string>)Private(PipeTests.server, "server");
                 securKEY.Program.busy = true;
                 try
                 {
                     Connected();
-                    // The request is turned away (securKEY is busy); the reply below answers it.
+                    // The requests are turned away (securKEY is busy); the replies below answer them.
                     int rejected = PipeTests.Rejected("ProtectMail");
                     ribbon.btnProtect.PerformClick();
                     Assert.True(PipeTests.Pump(() => PipeTests.Rejected("ProtectMail") > rejected), "request");
+                    // A refusal is shown, and the buttons can be pressed again.
+                    server.PushMessage(JsonConvert.SerializeObject(new PipeMessage { Type = "ProtectMail", Data = "Not activated" }));
+                    Assert.True(PipeTests.Pump(() => ribbon.btnProtect.Enabled), "refusal");
+                    Assert.Equal(new[] { "Not activated" }, boxes.Texts);
+
+                    ribbon.btnProtect.PerformClick();
+                    Assert.True(PipeTests.Pump(() => PipeTests.Rejected("ProtectMail") > rejected + 1), "second request");
+                    // Another mail's window is active when the reply comes; the reply still goes
+                    // into the mail it was asked for.
+                    var other = (Outlook.MailItem)Globals.ThisAddIn.Application.CreateItem(Outlook.OlItemType.olMailItem);
+                    other.HTMLBody = "<p>Other</p>";
+                    other.Display(false);
                     byte[] body = Encoding.ASCII.GetBytes("cipherKEY");
                     var reply = new PipeMessage { Type = "ProtectMail", Data = "ok", Mail = new PipeMail { HTMLBody = body } };
                     reply.Mail.AttachmentName.Add("a.txt.key");
                     reply.Mail.AttachmentData.Add(new byte[] { 1, 2, 3 });
-                    ((NamedPipeServer<string>)Private(PipeTests.server, "server")).PushMessage(JsonConvert.SerializeObject(reply));
+                    server.PushMessage(JsonConvert.SerializeObject(reply));
 
                     Assert.True(PipeTests.Pump(() => ribbon.btnProtect.Enabled), "reply");
+                    Assert.Equal("<p>Other</p>", other.HTMLBody);
                     Assert.Equal(Marked, mail.HTMLBody);
                     Assert.Equal(1, mail.Attachments.Count);
                     Assert.Equal("a.txt.key", mail.Attachments[1].FileName);

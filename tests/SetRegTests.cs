@@ -26,8 +26,9 @@ namespace Tests
             using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(".pdfkey"))
             {
                 Assert.Equal("securKEY Dosyası", key.GetValue(""));
-                Assert.Equal(Environment.CurrentDirectory + "\\secControl %1", key.OpenSubKey("shell\\Open\\command").GetValue(""));
-                Assert.Equal(Environment.CurrentDirectory + "\\secControl.exe,3", key.OpenSubKey("DefaultIcon").GetValue(""));
+                // The program's own folder, whatever the working directory; quoted for spaces.
+                Assert.Equal("\"" + Application.StartupPath + "\\secControl\" \"%1\"", key.OpenSubKey("shell\\Open\\command").GetValue(""));
+                Assert.Equal(Application.StartupPath + "\\secControl.exe,3", key.OpenSubKey("DefaultIcon").GetValue(""));
             }
         }
 
@@ -43,7 +44,8 @@ namespace Tests
                 using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(ext[i].Trim() + "key"))
                 {
                     Assert.Equal("securKEY Dosyası", key.GetValue(""));
-                    Assert.Equal(Environment.CurrentDirectory + "\\secControl.exe," + i, key.OpenSubKey("DefaultIcon").GetValue(""));
+                    Assert.Equal("\"" + Application.StartupPath + "\\secControl\" \"%1\"", key.OpenSubKey("shell\\Open\\command").GetValue(""));
+                    Assert.Equal(Application.StartupPath + "\\secControl.exe," + i, key.OpenSubKey("DefaultIcon").GetValue(""));
                 }
             }
             Assert.Null(Registry.ClassesRoot.OpenSubKey(".xlskey\\stale"));

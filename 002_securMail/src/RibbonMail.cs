@@ -19,6 +19,12 @@ namespace securMail
         private readonly NamedPipeClient<string> _client = new NamedPipeClient<string>("securPipe");
 
         /// <summary>
+        /// The mail a Protect or Unprotect request was sent for; its reply goes into this mail,
+        /// whichever window is active when it arrives.
+        /// </summary>
+        private Outlook.MailItem _requestMail;
+
+        /// <summary>
         /// Pipe handlers are attached and the client started whether or not the companion process
         /// exists when the ribbon loads; the client keeps trying until the server is there. The
         /// buttons are enabled only if the process exists.
@@ -44,6 +50,8 @@ namespace securMail
         private void _client_Error(Exception exception)
         {
             System.Windows.Forms.MessageBox.Show("securKEY AddOn Error: " + exception.Message);
+            // The next tick enables the buttons again if securKEY runs.
+            timerCheckSecurKey.Enabled = true;
         }
 
         private void _client_Disconnected(NamedPipeConnection<string, string> connection)
@@ -53,12 +61,16 @@ namespace securMail
         private void _client_ServerMessage(NamedPipeConnection<string, string> connection, string message)
         {
             // The reply's Type chooses the branch. Data other than "ok" is shown to the user as
-            // text.
+            // text, and the buttons can be used again.
             PipeMessage returnMessage = JsonConvert.DeserializeObject<PipeMessage>(message);
 
             if (returnMessage.Data != "ok")
             {
                 System.Windows.Forms.MessageBox.Show(returnMessage.Data);
+                btnProtect.Enabled = true;
+                btnUnprotect.Enabled = true;
+                btnView.Enabled = true;
+                timerCheckSecurKey.Enabled = true;
             }
             else
             {
@@ -66,9 +78,8 @@ namespace securMail
                 if (returnMessage.Type == "UnprotectMail")
                 {
                     PipeMail retMail = returnMessage.Mail;
-                    // The reply is applied to whichever item the active inspector shows when the
-                    // reply arrives.
-                    Outlook.MailItem MI = Globals.ThisAddIn.Application.ActiveInspector().CurrentItem as Outlook.MailItem;
+                    // The reply is applied to the mail the request was sent for.
+                    Outlook.MailItem MI = _requestMail;
 
                     // Decodes with the system default code page, the same encoding
                     // btnProtect_Click uses to turn HTMLBody into bytes.
@@ -110,7 +121,7 @@ namespace securMail
                 else if (returnMessage.Type == "ProtectMail")
                 {
                     PipeMail retMail = returnMessage.Mail;
-                    Outlook.MailItem MI = Globals.ThisAddIn.Application.ActiveInspector().CurrentItem as Outlook.MailItem;
+                    Outlook.MailItem MI = _requestMail;
                     // The protected bytes are stored as Base64 text, because isCrypted and the
                     // unprotect path read the body back through Convert.FromBase64String.
                     MI.HTMLBody = Convert.ToBase64String(retMail.HTMLBody);
@@ -243,6 +254,7 @@ namespace securMail
                     retMail.AttachmentData.Add(b1);
                 }
 
+                _requestMail = MI;
                 PipeMessage message = new PipeMessage();
                 message.Type = "UnprotectMail";
                 message.Mail = retMail;
@@ -316,6 +328,7 @@ namespace securMail
                     retMail.AttachmentData.Add(b1);
                 }
 
+                _requestMail = MI;
                 PipeMessage message = new PipeMessage();
                 message.Type = "ProtectMail";
                 message.Mail = retMail;

@@ -28,9 +28,9 @@ namespace SetReg
                     string regExtention = Program.pArgs[0];
                     string regIndex = Program.pArgs[1];
 
-                    // Command and icon paths follow the working directory at launch, not the
-                    // executable's folder.
-                    string assemblyLocation = Environment.CurrentDirectory;
+                    // Command and icon paths name the executable's folder, where secControl is
+                    // installed beside it, whatever the working directory at launch.
+                    string assemblyLocation = Application.StartupPath;
 
                     RegistryKey ocmd;
 
@@ -44,7 +44,8 @@ namespace SetReg
                     RegistryKey shell = key.CreateSubKey("shell");
                     RegistryKey open = shell.CreateSubKey("Open");
                     ocmd = open.CreateSubKey("command");
-                    ocmd.SetValue("", assemblyLocation + "\\secControl %1");
+                    // Quoted, so a folder or file name with spaces stays one path.
+                    ocmd.SetValue("", "\"" + assemblyLocation + "\\secControl\" \"%1\"");
                     ocmd = key.CreateSubKey("DefaultIcon");
                     // The icon index follows the comma, e.g. "3" gives "...\secControl.exe,3".
                     ocmd.SetValue("", assemblyLocation + "\\secControl.exe," + regIndex);
@@ -62,6 +63,7 @@ namespace SetReg
                         RegistryKey Schemes = Registry.ClassesRoot.OpenSubKey(item.Trim() + "key", false);
                         if (Schemes != null)
                         {
+                            Schemes.Close();
                             RegistryKey sc = Registry.ClassesRoot;
                             // Deleting the whole tree first keeps stale shell or icon entries from
                             // surviving re-registration.
@@ -69,7 +71,7 @@ namespace SetReg
                         }
                     }
 
-                    string assemblyLocation = System.Environment.CurrentDirectory;
+                    string assemblyLocation = Application.StartupPath;
 
                     // The icon index follows list position: ".doc" gets 0, ".xls" 5; reordering
                     // the setting changes icons.
@@ -87,7 +89,7 @@ namespace SetReg
                         RegistryKey shell = key.CreateSubKey("shell");
                         RegistryKey open = shell.CreateSubKey("Open");
                         scheme2 = open.CreateSubKey("command");
-                        scheme2.SetValue("", assemblyLocation + "\\secControl %1");
+                        scheme2.SetValue("", "\"" + assemblyLocation + "\\secControl\" \"%1\"");
                         scheme2 = key.CreateSubKey("DefaultIcon");
                         scheme2.SetValue("", assemblyLocation + "\\secControl.exe," + index.ToString());
                         scheme2.Close();

@@ -6,7 +6,7 @@ namespace secControl
 {
     /// <summary>
     /// Opens a protected file: hands its path to securKEY over the pipe "securPipe". The
-    /// registered command passes the path unquoted, so its parts are joined again.
+    /// registered command quotes the path; parts of one given unquoted are joined again.
     /// </summary>
     static class Program
     {

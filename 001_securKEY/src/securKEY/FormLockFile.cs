@@ -273,7 +273,7 @@ namespace securKEY
                 dsy.fs = fs;
                 dsy.name = name;
                 dsy.path = path;
-                AcikDosyalar.Add(dsy);
+                lock (AcikDosyalar) AcikDosyalar.Add(dsy);
             }
             FileListGuncelle();
         }
@@ -378,12 +378,12 @@ namespace securKEY
                             if (dosyaHash == xhash)
                             {
                                 rk.DeleteValue(pathList.name);
-                                // If no open handle carries this name, dosya is null. The next
-                                // line then throws, the empty catch swallows it, and
-                                // FileListGuncelle is not reached.
-                                Dosya dosya = AcikDosyalar.Where(a => a.name == pathList.name).FirstOrDefault();
-                                dosya.fs.Close();
-                                AcikDosyalar.Remove(dosya);
+                                // If no open handle carries this name, dosya is null and only the
+                                // value goes.
+                                Dosya dosya;
+                                lock (AcikDosyalar) dosya = AcikDosyalar.Where(a => a.name == pathList.name).FirstOrDefault();
+                                if (dosya != null) dosya.fs.Close();
+                                lock (AcikDosyalar) AcikDosyalar.Remove(dosya);
                             }
                         }
                     }
@@ -404,21 +404,26 @@ namespace securKEY
         /// </summary>
         public void FileListGuncelle()
         {
-            FileStream fs = new FileStream(myDocPath + "\\fileList2.dat", FileMode.Create, FileAccess.ReadWrite);
-            StreamWriter sw = new StreamWriter(fs);
-
-            foreach (var item in AcikDosyalar)
+            // The drop task, the watchers and the refresh scan change the list and rewrite the
+            // files from their own threads, one at a time.
+            lock (AcikDosyalar)
             {
-                sw.WriteLine(item.path);
-            }
+                FileStream fs = new FileStream(myDocPath + "\\fileList2.dat", FileMode.Create, FileAccess.ReadWrite);
+                StreamWriter sw = new StreamWriter(fs);
 
-            sw.Close();
-            fs.Close();
-            fileList.Close();
-            File.Delete(myDocPath + "\\fileList.dat");
-            File.Move(myDocPath + "\\fileList2.dat", myDocPath + "\\fileList.dat");
-            Thread.Sleep(1000);
-            fileList = new FileStream(myDocPath + "\\fileList.dat", FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                foreach (var item in AcikDosyalar)
+                {
+                    sw.WriteLine(item.path);
+                }
+
+                sw.Close();
+                fs.Close();
+                fileList.Close();
+                File.Delete(myDocPath + "\\fileList.dat");
+                File.Move(myDocPath + "\\fileList2.dat", myDocPath + "\\fileList.dat");
+                Thread.Sleep(1000);
+                fileList = new FileStream(myDocPath + "\\fileList.dat", FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            }
         }
 
         /// <summary>
@@ -465,6 +470,7 @@ namespace securKEY
                 }
                 catch (Exception ex)
                 {
+                    islemVarmi = false;
                     MessageBox.Show("CreateSecurFolder:" + ex.Message);
                 }
                 finally
@@ -512,11 +518,12 @@ namespace securKEY
                                 name += toplamKorumayaAlinan.ToString();
                                 securKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("securKEY\\securFile");
                                 securKey.SetValue(name, item.Trim());
+                                securKey.Close();
                                 FileStream fs = new FileStream(item, FileMode.Open, FileAccess.Read);
                                 dsy.fs = fs;
                                 dsy.name = name;
                                 dsy.path = item.Trim();
-                                AcikDosyalar.Add(dsy);
+                                lock (AcikDosyalar) AcikDosyalar.Add(dsy);
                                 Thread.Sleep(10);
                             }
                             else
@@ -617,9 +624,10 @@ namespace securKEY
                                     // up. If First throws because no handle has that name, the
                                     // entry is still gone.
                                     rk.DeleteValue(pathList.name);
-                                    Dosya dosya = AcikDosyalar.Where(a => a.name == pathList.name).First();
+                                    Dosya dosya;
+                                    lock (AcikDosyalar) dosya = AcikDosyalar.Where(a => a.name == pathList.name).First();
                                     dosya.fs.Close();
-                                    AcikDosyalar.Remove(dosya);
+                                    lock (AcikDosyalar) AcikDosyalar.Remove(dosya);
                                     toplamKapatılanDosya++;
                                 }
                                 catch (Exception ex)
@@ -894,9 +902,17 @@ namespace securKEY
                             dsys.path = rk.GetValue(dsy).ToString();
                             if (File.Exists(dsys.path))
                             {
-                                FileStream fs = new FileStream(dsys.path, FileMode.Open, FileAccess.Read);
-                                dsys.fs = fs;
-                                AcikDosyalar.Add(dsys);
+                                // A file another program keeps from being opened stays out; the
+                                // rest are still opened.
+                                try
+                                {
+                                    FileStream fs = new FileStream(dsys.path, FileMode.Open, FileAccess.Read);
+                                    dsys.fs = fs;
+                                    lock (AcikDosyalar) AcikDosyalar.Add(dsys);
+                                }
+                                catch (Exception)
+                                {
+                                }
                             }
                             else
                             {
@@ -1009,7 +1025,7 @@ namespace securKEY
                         dsy.path = e.FullPath.Trim();
                         FileStream fs = new FileStream(dsy.path, FileMode.Open, FileAccess.Read);
                         dsy.fs = fs;
-                        AcikDosyalar.Add(dsy);
+                        lock (AcikDosyalar) AcikDosyalar.Add(dsy);
                         FileListGuncelle();
                     }
                     catch (Exception)
@@ -1022,7 +1038,7 @@ namespace securKEY
                     }
                 }
             }
-            else
+            else if (Directory.Exists(e.FullPath))
             {
                 // A new folder needs no watcher of its own, because the parent's watcher already
                 // includes subdirectories. The flag is cleared so FindFileSecurFolder shows no
@@ -1031,6 +1047,7 @@ namespace securKEY
                 Microsoft.Win32.RegistryKey securFolder = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("securKEY\\securFolder");
                 string name = CreateName();
                 securFolder.SetValue(name, e.FullPath.Trim());
+                securFolder.Close();
                 SecurFolderSubFolders(e.FullPath.Trim());
                 FindFileSecurFolder(e.FullPath.Trim());
             }
@@ -1147,7 +1164,7 @@ namespace securKEY
                                             // with others.
                                             FileStream fs = new FileStream(dsy.path, FileMode.Open, FileAccess.ReadWrite);
                                             dsy.fs = fs;
-                                            AcikDosyalar.Add(dsy);
+                                            lock (AcikDosyalar) AcikDosyalar.Add(dsy);
                                             Thread.Sleep(100);
                                         }
 
@@ -1297,6 +1314,7 @@ namespace securKEY
             rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("securKEY");
             rk.SetValue("SFV1", degisim);
             string sonuc = (string)rk.GetValue("SFV1");
+            rk.Close();
         }
 
         private void pbSettings_Click(object sender, EventArgs e)

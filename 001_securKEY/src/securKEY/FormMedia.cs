@@ -94,7 +94,7 @@ namespace securKEY
                 string Dosyaadi = openFileDialog1.FileName;
                 FileStream okunacak, yazilacak;
                 okunacak = new FileStream(Dosyaadi, FileMode.Open);
-                yazilacak = new FileStream(Dosyaadi + "X", FileMode.OpenOrCreate);
+                yazilacak = new FileStream(Dosyaadi + "X", FileMode.Create);
                 pb.Maximum = Convert.ToInt32((okunacak.Length + 11) / 12);
                 byte[] b = new byte[12];
                 int oOku = 0;

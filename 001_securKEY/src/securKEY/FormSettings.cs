@@ -501,6 +501,7 @@ namespace securKEY
                             data = mySHA256.ComputeHash(fileStream);
                         }
                     }
+                    File.Delete(temp);
                     var hadMKA = Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "3", Program.Pin, Program.Key)) +
                                  Marshal.PtrToStringAnsi(Oky.OD_ReadProtectedMemory(Program.Session, "4", Program.Pin, Program.Key));
 
@@ -608,11 +609,12 @@ namespace securKEY
                 var ke1 = Marshal.PtrToStringAnsi(Oky.OD_WriteProtectedMemory(Program.Session, "1", hostKey.Substring(0, 16), Program.Pin, Program.Key, "R"));
                 var ke2 = Marshal.PtrToStringAnsi(Oky.OD_WriteProtectedMemory(Program.Session, "2", hostKey.Substring(16, 16), Program.Pin, Program.Key, "R"));
                 var g0 = Marshal.PtrToStringAnsi(Oky.OD_WriteProtectedMemory(Program.Session, "10", grup0, Program.Pin, Program.Key, "R"));
-                // Write errors are shown, but the method still goes on to rewrite the
-                // secret-question slots.
+                // A write error is shown and ends the restore; the secret-question slots are left
+                // as they are.
                 if (ke1.Contains("OD_ERROR") || ke2.Contains("OD_ERROR") || g0.Contains("OD_ERROR"))
                 {
                     MessageBox.Show(Messages.CouldntWriteToDongle(), "Error", MessageBoxButtons.OK);
+                    return;
                 }
                 string ret1 = "";
                 ret1 += Oky.OD_DeleteProtectedMemory(Program.Session, "23", Program.Pin);
@@ -690,14 +692,17 @@ namespace securKEY
                     if (backupPassword.Length > 16)
                     {
                         MessageBox.Show(Messages.ChipperSizeLessThen(), "Warning", MessageBoxButtons.OK);
+                        Program.busy = false;
                     }
                     else if (backupPassword.Contains(" "))
                     {
                         MessageBox.Show(Messages.ChipperContainBlanks(), "Warning", MessageBoxButtons.OK);
+                        Program.busy = false;
                     }
                     else if (backupPassword == "")
                     {
                         MessageBox.Show(Messages.BlankPassword(), "Warning", MessageBoxButtons.OK);
+                        Program.busy = false;
                     }
                     else
                     {

@@ -41,10 +41,9 @@ namespace securKEY.Classes
 
                 byte[] EncryptInd = new byte[3];
                 BinaryReader br;
-                // File.Open with only a mode asks for read/write access with no sharing. A
-                // read-only file, or one held open by another process, throws here and reports
-                // isOccupied.
-                using (br = new BinaryReader(System.IO.File.Open(File.FullName, FileMode.Open)))
+                // Only read, sharing reading, so a read-only file or one another process reads
+                // is looked at too. One that another process writes throws and reports isOccupied.
+                using (br = new BinaryReader(System.IO.File.Open(File.FullName, FileMode.Open, FileAccess.Read, FileShare.Read)))
                 {
                     // Seeks to three bytes before the end, clamped at 0. For a 10-byte file the
                     // read covers bytes 7 to 9; for a 2-byte file it starts at 0 and returns only

@@ -18,9 +18,8 @@ namespace securKEY.Classes
         {
             try
             {
-                // Seven passes. Each pass writes 15 GUIDs of 36 characters, 540 characters, plus a
-                // line break. WriteAllLines truncates first, so the file ends up the same small
-                // size whatever its original length.
+                // Seven passes. Each pass writes 15 GUIDs of 36 characters over the whole file,
+                // again and again, so the file keeps its length and no byte of it is left.
                 for (int i = 0; i < 7; i++)
                 {
                     string src = "";
@@ -29,7 +28,7 @@ namespace securKEY.Classes
                         src += Guid.NewGuid().ToString();
                     }
 
-                    System.IO.File.WriteAllLines(File.FullName, new string[] { src });
+                    Overwrite(File.FullName, src);
                 }
 
                 // Reached only if all seven writes succeeded. If a write throws, the file stays in
@@ -63,7 +62,7 @@ namespace securKEY.Classes
                         src += Guid.NewGuid().ToString();
                     }
 
-                    System.IO.File.WriteAllLines(File.FullName, new string[] { src });
+                    Overwrite(File.FullName, src);
                 }
 
                 File.Delete();
@@ -75,6 +74,21 @@ namespace securKEY.Classes
                 return false;
             }
 
+        }
+
+        /// <summary>
+        /// Writes text over the file from its start to its end, repeating it as often as needed,
+        /// without truncating it. The open shares nothing, so a file that another program holds
+        /// open throws and is left alone.
+        /// </summary>
+        private static void Overwrite(string path, string text)
+        {
+            byte[] data = System.Text.Encoding.ASCII.GetBytes(text);
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.None))
+            {
+                for (long done = 0; done < fs.Length; done += data.Length)
+                    fs.Write(data, 0, (int)Math.Min(data.Length, fs.Length - done));
+            }
         }
     }//class
 }

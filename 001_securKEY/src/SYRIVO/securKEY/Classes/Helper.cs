@@ -99,7 +99,7 @@ namespace SYRIVO.securKEY.Classes
             {
                 FileStream fsPerde = new FileStream(perde, FileMode.Open);
                 FileStream fsPerdele = new FileStream(perdelenecek, FileMode.Open);
-                FileStream fsPerdeli = new FileStream(perdeli, FileMode.OpenOrCreate);
+                FileStream fsPerdeli = new FileStream(perdeli, FileMode.Create);
 
                 byte[] buffer = new byte[128];
                 int length = 0;
@@ -506,7 +506,7 @@ namespace SYRIVO.securKEY.Classes
             }
             catch (Exception)
             {
-                return ms;
+                throw;
             }
         }
 
@@ -535,7 +535,7 @@ namespace SYRIVO.securKEY.Classes
             }
             catch (Exception)
             {
-                return ms;
+                throw;
             }
         }
     }

@@ -34,7 +34,7 @@ namespace SYRIVO.securKEY.Classes
                 OzetHeader = Helper.GetHash(Header);
                 GenerateKeys();
 
-                while (PublicKey.Length < 10)
+                while (PublicKey.Length < 16)
                 {
                     GenerateKeys();
                 }
@@ -395,6 +395,7 @@ namespace SYRIVO.securKEY.Classes
                     MemoryStream ms = new MemoryStream();                    
                     
                     img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    img.Dispose();
                                         
                     byte[] byMs = ms.ToArray();
 
@@ -423,13 +424,13 @@ namespace SYRIVO.securKEY.Classes
                         }
                     }                    
 
-                    string ext = _fMail.AttachmentName[i].Split('.')[1];                    
+                    string ext = Path.GetExtension(_fMail.AttachmentName[i]).TrimStart('.');
                     ext = ext.PadLeft(5);
                     encAttachment.Write(System.Text.Encoding.Default.GetBytes(ext), 0, 5);
                     encAttachment.Write(retAttachment, 0, 1);
 
                     crMail.AttachmentData.Add(encAttachment.ToArray());
-                    crMail.AttachmentName.Add(_fMail.AttachmentName[i].Split('.')[0] + ".png");
+                    crMail.AttachmentName.Add(Path.GetFileNameWithoutExtension(_fMail.AttachmentName[i]) + ".png");
                     crMail.AttachmentRestBytes.Add(retAttachment);
 
                     i++;
@@ -673,8 +674,8 @@ namespace SYRIVO.securKEY.Classes
              
 
                 crMail.AttachmentData.Add(decAttachment.ToArray());
-                crMail.AttachmentName.Add(_fMail.AttachmentName[i].Split('.')[0] + "." +
-                    System.Text.Encoding.Default.GetString(byExtByte).Trim());
+                crMail.AttachmentName.Add((Path.GetFileNameWithoutExtension(_fMail.AttachmentName[i]) + "." +
+                    System.Text.Encoding.Default.GetString(byExtByte).Trim()).TrimEnd('.'));
                 crMail.AttachmentRestBytes.Add(restBytes);
 
                 i++;

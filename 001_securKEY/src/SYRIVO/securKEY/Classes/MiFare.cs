@@ -431,7 +431,7 @@ namespace SYRIVO.securKEY.Classes
                     {
                         if (Authenticate("56", "14", "A", ""))
                         {
-                            WriteBlock("56", "000000000000" + "FF" + "078069" + "000000000000");
+                            WriteBlock("56", "00000000000000000000000000000000");
                         }
                     }
                 }
@@ -456,7 +456,7 @@ namespace SYRIVO.securKEY.Classes
                 {
                     if (Authenticate("56", "14", "A", ""))
                     {
-                        WriteBlock("56", "000000000000" + "FF" + "078069" + "000000000000");
+                        WriteBlock("56", "00000000000000000000000000000000");
                     }
                 }
             }
@@ -1118,7 +1118,7 @@ namespace SYRIVO.securKEY.Classes
         }
         int discarded;
         public bool bTxtWrongInputChange = false;
-        private System.Timers.Timer timer;
+        private System.Timers.Timer timer = new System.Timers.Timer(1000);
         /// <summary>
         /// Runs on a thread-pool thread every second and refreshes ReaderState with a zero timeout.
         /// </summary>

@@ -59,9 +59,9 @@ namespace SYRIVO.securKEY.Classes
                 while (System.IO.File.Exists(_destinationFilePath + "//" + _destinationFileName))
                 {
                     a = a + 1;
-                    var part1 = _destinationFileName.Split('.')[0] + a;
-                    var part2 = _destinationFileName.Split('.')[1];
-                    _destinationFileName = part1 + '.' + part2;
+                    var part1 = Path.GetFileNameWithoutExtension(_destinationFileName) + a;
+                    var part2 = Path.GetExtension(_destinationFileName);
+                    _destinationFileName = part1 + part2;
                 }
                 _processDateTime = DateTime.Now;
                 GenerateKeys();
@@ -130,12 +130,13 @@ namespace SYRIVO.securKEY.Classes
 
         public string Encrypt()
         {
+            FileStream regfile = null, myfile = null;
             try
             {
                 if (DestLocation == DestLocation.toNearby)
                 {
                     _destinationFileNameWithPath = _destinationFilePath + "\\" + "__" + DestEMailAdress
-                                                   + "__ " + _destinationFileName;
+                                                   + "__" + _destinationFileName;
                 }
                 else
                 {
@@ -148,8 +149,8 @@ namespace SYRIVO.securKEY.Classes
                 tdes.Key = ASCIIEncoding.Default.GetBytes(IslemKey);
                 tdes.Mode = CipherMode.CBC;
                 tdes.Padding = PaddingMode.None;
-                FileStream regfile = new FileStream(File.FullName, FileMode.Open);
-                FileStream myfile = new FileStream(_destinationFileNameWithPath, FileMode.Create);
+                regfile = new FileStream(File.FullName, FileMode.Open);
+                myfile = new FileStream(_destinationFileNameWithPath, FileMode.Create);
                 myfile.Write(ASCIIEncoding.Default.GetBytes(Header), 0, Header.Length);
                 byte[] byt = new byte[128];
                 int result = 0;
@@ -184,7 +185,9 @@ namespace SYRIVO.securKEY.Classes
             }
             catch (Exception ex)
             {
-                return ex.Message;
+                if (myfile != null) myfile.Close();
+                if (regfile != null) regfile.Close();
+                return "Error: " + ex.Message;
             }
         }
 
@@ -240,6 +243,9 @@ namespace SYRIVO.securKEY.Classes
                 }
                 else
                 {
+                    // Nothing is written for another mailbox, so the file made above goes.
+                    myfile.Close();
+                    System.IO.File.Delete(_destinationFileNameWithPath);
                     return global::securKEY.Classes.Messages.NotAuthorized();
                 }
 
@@ -300,7 +306,7 @@ namespace SYRIVO.securKEY.Classes
                 byte[] btIslemTipi;
                 BinaryReader br;
 
-                using (br = new BinaryReader(System.IO.File.Open(File.FullName, FileMode.Open)))
+                using (br = new BinaryReader(System.IO.File.Open(File.FullName, FileMode.Open, FileAccess.Read, FileShare.Read)))
                 {
                     br.BaseStream.Seek((br.BaseStream.Length - 3), SeekOrigin.Begin);
                     btIslemTipi = br.ReadBytes(3);
@@ -313,7 +319,7 @@ namespace SYRIVO.securKEY.Classes
                 }
                 else if (btIslemTipi[0] == (byte)75 && btIslemTipi[1] == (byte)69 && btIslemTipi[2] == (byte)89)
                 {
-                    _destinationFileName = FFile.Name.Replace("key", "");
+                    _destinationFileName = WithoutKey(FFile.Name);
                     return FileStatus.isEncrypted;
 
                 }
@@ -322,7 +328,7 @@ namespace SYRIVO.securKEY.Classes
                     _destinationFileName = FFile.Name;
                     _destinationFileName = _destinationFileName.Substring(2);
                     _destinationFileName = _destinationFileName.Substring(_destinationFileName.IndexOf("__") + 2);
-                    _destinationFileName = _destinationFileName.Replace("key", "");
+                    _destinationFileName = WithoutKey(_destinationFileName);
                     return FileStatus.isEncrypted;
                 }
                 else
@@ -335,6 +341,15 @@ namespace SYRIVO.securKEY.Classes
             {
                 return FileStatus.isOccupied;
             }
+        }
+
+        /// <summary>
+        /// The name without the "key" that protecting appended: only its last occurrence goes.
+        /// </summary>
+        private static string WithoutKey(string name)
+        {
+            int at = name.LastIndexOf("key");
+            return at < 0 ? name : name.Remove(at, 3);
         }
     }
 }
