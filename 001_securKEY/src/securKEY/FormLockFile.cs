@@ -1014,9 +1014,9 @@ namespace securKEY
                         info2 = new FileInfo(e.FullPath.ToString());
                         bool flag = DosyaKilitliMi(info2);
                         // Spins with no delay until an exclusive open succeeds, that is, until the
-                        // creating process has released the file. It then takes its own read
-                        // handle.
-                        while (flag)
+                        // creating process has released the file, or until the file is gone. It
+                        // then takes its own read handle.
+                        while (flag && File.Exists(e.FullPath))
                         {
                             flag = DosyaKilitliMi(info2);
                         }
