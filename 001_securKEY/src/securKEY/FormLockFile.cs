@@ -381,9 +381,12 @@ namespace securKEY
                                 // If no open handle carries this name, dosya is null and only the
                                 // value goes.
                                 Dosya dosya;
-                                lock (AcikDosyalar) dosya = AcikDosyalar.Where(a => a.name == pathList.name).FirstOrDefault();
+                                lock (AcikDosyalar)
+                                {
+                                    dosya = AcikDosyalar.Where(a => a.name == pathList.name).FirstOrDefault();
+                                    AcikDosyalar.Remove(dosya);
+                                }
                                 if (dosya != null) dosya.fs.Close();
-                                lock (AcikDosyalar) AcikDosyalar.Remove(dosya);
                             }
                         }
                     }
@@ -625,9 +628,12 @@ namespace securKEY
                                     // entry is still gone.
                                     rk.DeleteValue(pathList.name);
                                     Dosya dosya;
-                                    lock (AcikDosyalar) dosya = AcikDosyalar.Where(a => a.name == pathList.name).First();
+                                    lock (AcikDosyalar)
+                                    {
+                                        dosya = AcikDosyalar.Where(a => a.name == pathList.name).First();
+                                        AcikDosyalar.Remove(dosya);
+                                    }
                                     dosya.fs.Close();
-                                    lock (AcikDosyalar) AcikDosyalar.Remove(dosya);
                                     toplamKapatılanDosya++;
                                 }
                                 catch (Exception ex)
