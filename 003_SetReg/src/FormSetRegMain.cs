@@ -36,8 +36,8 @@ namespace SetReg
 
                     RegistryKey schemes = Registry.ClassesRoot;
 
-                    RegistryKey keyForNotepad = schemes.CreateSubKey(regExtention);
-                    keyForNotepad.SetValue("", "velrenor.test");
+                    RegistryKey extensionKey = schemes.CreateSubKey(regExtention);
+                    extensionKey.SetValue("", "velrenor.test");
 
                     RegistryKey key = schemes.CreateSubKey(regExtention);
                     key.SetValue("", "securKEY Dosyası");
