@@ -1,5 +1,4 @@
 using SYRIVO.securKEY.Classes;
-using SYRIVO.securKEY.Classes.ShellHelpers;
 using System;
 using System.Collections.Generic;
 using System.Data;

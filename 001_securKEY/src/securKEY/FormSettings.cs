@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using securKEY.Classes.Interop;
 using System.Threading;
 using SYRIVO.securKEY.Classes;
 using securKEY.Properties;

@@ -7,10 +7,6 @@ namespace SYRIVO.securKEY.Classes
     public enum DestLocation { toNearby, toTemp }
 }
 
-namespace SYRIVO.securKEY.Classes.ShellHelpers { }
-
-namespace securKEY.Classes.Interop { }
-
 namespace securKEY.Clouds
 {
     class BurnData { }
