@@ -336,7 +336,7 @@ namespace securKEY
         private void button1_Click(object sender, EventArgs e)
         {
             Helper.CreateSession();
-            Oky.OD_WriteProtectedMemory(Program.Session, Program.DeviceNAmeAddr, tbDeviceName.Text, Program.Pin, Program.Key, "RW");
+            Oky.OD_WriteProtectedMemory(Program.Session, Program.DeviceNameAddr, tbDeviceName.Text, Program.Pin, Program.Key, "RW");
             MessageBox.Show(Messages.DeviceNameChanged(), "Info", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 

@@ -23,7 +23,7 @@ namespace securKEY
 
         public static string LoginPasswordAddr = "20";
         public static string LangAddr = "21";
-        public static string DeviceNAmeAddr = "22";
+        public static string DeviceNameAddr = "22";
 
         public static string Session = "";
         public static string lang = "tr-TR";

@@ -25,7 +25,7 @@ namespace securKEY.Classes
                 FFile = value;
                 // Status is computed eagerly in the setter. Reading FileStatus later does not
                 // re-read the file, so it goes stale if the file changes after being set.
-                FileStatus = GetType();
+                FileStatus = ReadStatus();
             }
         }
 
@@ -34,7 +34,7 @@ namespace securKEY.Classes
         /// Every failure (missing file, access denied, file opened elsewhere, too few bytes) is
         /// collapsed into isOccupied by the catch below.
         /// </summary>
-        private SYRIVO.securKEY.Classes.FileStatus GetType()
+        private SYRIVO.securKEY.Classes.FileStatus ReadStatus()
         {
             try
             {
