@@ -124,9 +124,9 @@ namespace securKEY
         {
             // Centres the bar horizontally at the top. Each half is divided separately. For
             // example, with a working area 1920 wide and a form 249 wide, X = 960 - 124 = 836.
-            int formWidth = Screen.GetWorkingArea(this).Width;
-            int formHeight = Screen.GetWorkingArea(this).Height;
-            this.Location = new Point(formWidth / 2 - this.Width / 2, 0);
+            int screenWidth = Screen.GetWorkingArea(this).Width;
+            int screenHeight = Screen.GetWorkingArea(this).Height;
+            this.Location = new Point(screenWidth / 2 - this.Width / 2, 0);
         }
 
         private void AltPAneliUzat()
@@ -299,8 +299,8 @@ namespace securKEY
                 }
                 // When no hash matches, First throws. The catch below turns that into false, as it
                 // does for any registry error.
-                var xxx = list.Where(a => a == Helper.getHashSha256(path.Trim())).Select(a => new { pathd = a }).First();
-                if (xxx.pathd == null)
+                var bulunan = list.Where(a => a == Helper.getHashSha256(path.Trim())).Select(a => new { pathd = a }).First();
+                if (bulunan.pathd == null)
                 {
                     return false;
                 }
@@ -334,8 +334,8 @@ namespace securKEY
                         }
                     }
                 }
-                var xxx = list.Where(a => a == Helper.getHashSha256(path.Trim())).Select(a => new { pathd = a }).First();
-                if (xxx.pathd == null)
+                var bulunan = list.Where(a => a == Helper.getHashSha256(path.Trim())).Select(a => new { pathd = a }).First();
+                if (bulunan.pathd == null)
                 {
                     return false;
                 }
@@ -442,8 +442,7 @@ namespace securKEY
             string[] dttimesplit = str[1].Split(':');
             // Two calls in the same millisecond return the same name, and SetValue would overwrite
             // the earlier path. Loops therefore append a counter or sleep between calls.
-            string name = dtnotime[2] + dtnotime[1] + dtnotime[0] + dttimesplit[0] + dttimesplit[1] + dttimesplit[2] + ms;
-            return name;
+            return dtnotime[2] + dtnotime[1] + dtnotime[0] + dttimesplit[0] + dttimesplit[1] + dttimesplit[2] + ms;
         }
 
         #endregion File List Settings
@@ -497,7 +496,7 @@ namespace securKEY
             {
                 bool sonuc;
                 int toplamKorumayaAlinan = 0;
-                int toplamPeksorumdaOlan = 0;
+                int toplamKorumadaOlan = 0;
 
                 IEnumerable<string> files2 = GetDirectoryFiles(Path, "*.*", SearchOption.AllDirectories);
 
@@ -530,7 +529,7 @@ namespace securKEY
                             }
                             else
                             {
-                                toplamPeksorumdaOlan++;
+                                toplamKorumadaOlan++;
                             }
                         }
                         catch (Exception exv)
@@ -1001,7 +1000,7 @@ namespace securKEY
 
             if (File.Exists(e.FullPath))
             {
-                FileInfo info2 = new FileInfo(e.FullPath.ToString());
+                FileInfo info2 = new FileInfo(e.FullPath);
                 string ext = info2.Extension;
                 int response = 0;
                 // Extension includes the dot. A file is protected unless its extension both
@@ -1016,7 +1015,7 @@ namespace securKEY
                         Thread.Sleep(10);
                         securKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("securKEY\\securFile");
                         securKey.SetValue(name, e.FullPath.Trim());
-                        info2 = new FileInfo(e.FullPath.ToString());
+                        info2 = new FileInfo(e.FullPath);
                         bool flag = DosyaKilitliMi(info2);
                         // Spins with no delay until an exclusive open succeeds, that is, until the
                         // creating process has released the file, or until the file is gone. It
@@ -1065,11 +1064,11 @@ namespace securKEY
         /// </summary>
         public static bool DosyaKilitliMi(FileInfo dosya)
         {
-            FileStream dosayAkisi = null;
+            FileStream dosyaAkisi = null;
 
             try
             {
-                dosayAkisi = dosya.Open(FileMode.Open, FileAccess.Read, FileShare.None);
+                dosyaAkisi = dosya.Open(FileMode.Open, FileAccess.Read, FileShare.None);
             }
             catch (IOException)
             {
@@ -1077,8 +1076,8 @@ namespace securKEY
             }
             finally
             {
-                if (dosayAkisi != null)
-                    dosayAkisi.Close();
+                if (dosyaAkisi != null)
+                    dosyaAkisi.Close();
             }
             return false;
         }
@@ -1098,7 +1097,7 @@ namespace securKEY
                 List<string> sadeceAdlar = new List<string>();
                 List<string> yazilacakListesi = new List<string>();
                 List<Dosya> gelenListe = new List<Dosya>();
-                string jex;
+                string kayitHash;
                 using (Microsoft.Win32.RegistryKey securFolders = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("securKEY\\securFolder"))
                 {
                     if (securFolders != null)
@@ -1125,8 +1124,8 @@ namespace securKEY
 
                                     foreach (Dosya dos in gelenListe)
                                     {
-                                        jex = Helper.getHashSha256(dos.path);
-                                        list.Add(jex);
+                                        kayitHash = Helper.getHashSha256(dos.path);
+                                        list.Add(kayitHash);
                                     }
 
                                     foreach (var item in filtered)
