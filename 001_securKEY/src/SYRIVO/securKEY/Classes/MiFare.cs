@@ -83,12 +83,13 @@ namespace SYRIVO.securKEY.Classes
             public const int SCARD_PROTOCOL_T0 = 0x00000001;
             public const int SCARD_PROTOCOL_T1 = 0x00000002;
             public const int SCARD_PROTOCOL_UNDEFINED = 0x00000000;
+            public const int SCARD_SCOPE_SYSTEM = 0x00000002;
 
             public const int card_Type_Mifare_1K = 1;
             public const int card_Type_Mifare_4K = 2;
 
             /// <summary>
-            /// Mirrors the native SCARD_IO_REQUEST. Callers set dwProtocol to 2 (T1) and
+            /// Mirrors the native SCARD_IO_REQUEST. Callers set dwProtocol to SCARD_PROTOCOL_T1 and
             /// cbPciLength to 8, the size of these two 4-byte fields.
             /// </summary>
             public struct SCARD_IO_REQUEST
@@ -227,8 +228,7 @@ namespace SYRIVO.securKEY.Classes
             {
                 if (hex.Length > 2 || hex.Length <= 0)
                     throw new ArgumentException("hex must be 1 or 2 characters in length");
-                byte newByte = byte.Parse(hex, System.Globalization.NumberStyles.HexNumber);
-                return newByte;
+                return byte.Parse(hex, System.Globalization.NumberStyles.HexNumber);
             }
         }
 
@@ -310,7 +310,6 @@ namespace SYRIVO.securKEY.Classes
             // The resets in this block run only when sector 0 accepted CardKey.
             if (flush == true)
             {
-                Random rnd = new Random();
                 string hexsifre = Helper.ConvertStringToHex("abcdabcdabcdabcdabcdabcdabcdabcd", Encoding.Default);
 
                 string[] kar = new string[32];
@@ -496,9 +495,8 @@ namespace SYRIVO.securKEY.Classes
 
             // The layout is written only when block 2 starts with five zeros or the default key
             // was rejected. Sector 14 below is written in either case.
-            if (uid.Substring(0, 5).ToString() == "00000")
+            if (uid.Substring(0, 5) == "00000")
             {
-                Random rnd = new Random();
                 string hexsifre = Helper.ConvertStringToHex(masterKey, Encoding.ASCII);
 
                 string[] kar = new string[32];
@@ -582,10 +580,10 @@ namespace SYRIVO.securKEY.Classes
                         // Three 9-digit values and one 5-digit value give 9 + 9 + 9 + 5 = 32
                         // decimal digits of padding. Digits are valid hex, so the padded block
                         // still parses as 16 bytes.
-                        int a = Convert.ToInt32(SecureNext(100000000, 999999999));
-                        int b = Convert.ToInt32(SecureNext(100000000, 999999999));
-                        int d = Convert.ToInt32(SecureNext(100000000, 999999999));
-                        int e = Convert.ToInt32(SecureNext(10000, 99999));
+                        int a = SecureNext(100000000, 999999999);
+                        int b = SecureNext(100000000, 999999999);
+                        int d = SecureNext(100000000, 999999999);
+                        int e = SecureNext(10000, 99999);
 
                         string StringVeri = a.ToString() + b.ToString() + d.ToString() + e.ToString();
 
@@ -802,10 +800,10 @@ namespace SYRIVO.securKEY.Classes
             // Must match the reader name Windows reports exactly, or SCardConnect fails.
             readerName = "OMNIKEY CardMan 5x21-CL 0";
 
-            retval = HID.SCardConnect(hContext, readerName, HiDWinscard.SCARD_SHARE_SHARED, HiDWinscard.SCARD_UNPOWER_CARD, ref hCard, ref protocol);
+            retval = HID.SCardConnect(hContext, readerName, HiDWinscard.SCARD_SHARE_SHARED, HiDWinscard.SCARD_PROTOCOL_T1, ref hCard, ref protocol);
 
             ReaderState.RdrName = readerName;
-            ReaderState.RdrCurrState = 0;
+            ReaderState.RdrCurrState = HiDWinscard.SCARD_STATE_UNAWARE;
             ReaderState.RdrEventState = 0;
             ReaderState.UserData = "Mifare Card";
 
@@ -846,12 +844,12 @@ namespace SYRIVO.securKEY.Classes
             bool loadkey = false;
 
             HiDWinscard.SCARD_IO_REQUEST pci;
-            pci.dwProtocol = 2;
+            pci.dwProtocol = HiDWinscard.SCARD_PROTOCOL_T1;
             pci.cbPciLength = 8;
 
             HiDWinscard.SCARD_IO_REQUEST recvPci;
             recvPci.cbPciLength = 8;
-            recvPci.dwProtocol = 2;
+            recvPci.dwProtocol = HiDWinscard.SCARD_PROTOCOL_T1;
 
             // key must be exactly 12 hex characters, 6 bytes; anything else returns false without
             // touching the reader.
@@ -859,8 +857,7 @@ namespace SYRIVO.securKEY.Classes
             {
                 int _keyStruct;
 
-                string _key_Copy = key;
-                Byte[] key_bytes = HexToBytenByteToHex.GetBytes(_key_Copy, out discarded);
+                Byte[] key_bytes = HexToBytenByteToHex.GetBytes(key, out discarded);
                 _keyStruct = int.Parse(keyNumarasi);
 
                 bcla = 0xFF;
@@ -910,12 +907,12 @@ namespace SYRIVO.securKEY.Classes
             currentBlock = (byte)int.Parse(block);
 
             HiDWinscard.SCARD_IO_REQUEST pci;
-            pci.dwProtocol = 2;
+            pci.dwProtocol = HiDWinscard.SCARD_PROTOCOL_T1;
             pci.cbPciLength = 8;
 
             HiDWinscard.SCARD_IO_REQUEST recvPci;
             recvPci.cbPciLength = 8;
-            recvPci.dwProtocol = 2;
+            recvPci.dwProtocol = HiDWinscard.SCARD_PROTOCOL_T1;
 
             bcla = 0xFF;
             bins = 0x86;
@@ -974,12 +971,12 @@ namespace SYRIVO.securKEY.Classes
             if (IsAuthenticated = (block != ""))
             {
                 HiDWinscard.SCARD_IO_REQUEST pci;
-                pci.dwProtocol = 2;
+                pci.dwProtocol = HiDWinscard.SCARD_PROTOCOL_T1;
                 pci.cbPciLength = 8;
 
                 HiDWinscard.SCARD_IO_REQUEST recvPci;
                 recvPci.cbPciLength = 8;
-                recvPci.dwProtocol = 2;
+                recvPci.dwProtocol = HiDWinscard.SCARD_PROTOCOL_T1;
 
                 bcla = 0xFF;
                 bins = 0xB0;
@@ -1019,19 +1016,15 @@ namespace SYRIVO.securKEY.Classes
 
             if (IsAuthenticated && block != "" && (data.Length == 32))
             {
-                string data_Copy;
-
                 HiDWinscard.SCARD_IO_REQUEST pci;
-                pci.dwProtocol = 2;
+                pci.dwProtocol = HiDWinscard.SCARD_PROTOCOL_T1;
                 pci.cbPciLength = 8;
 
                 HiDWinscard.SCARD_IO_REQUEST recvPci;
                 recvPci.cbPciLength = 8;
-                recvPci.dwProtocol = 2;
+                recvPci.dwProtocol = HiDWinscard.SCARD_PROTOCOL_T1;
 
-                data_Copy = data;
-
-                Byte[] updata_bytes = HexToBytenByteToHex.GetBytes(data_Copy, out discarded);
+                Byte[] updata_bytes = HexToBytenByteToHex.GetBytes(data, out discarded);
 
                 bcla = 0xFF;
                 bins = 0xD6;
@@ -1061,12 +1054,12 @@ namespace SYRIVO.securKEY.Classes
                     }
                     else
                     {
-                        DialogResult res = MessageBox.Show("> SCardTransmit   Failed(SW1 SW2 =" + BitConverter.ToString(receiveBuffer, receivebufferlen - 2, 1) + " " + BitConverter.ToString(receiveBuffer, receivebufferlen - 1, 1) + ")\n");
+                        MessageBox.Show("> SCardTransmit   Failed(SW1 SW2 =" + BitConverter.ToString(receiveBuffer, receivebufferlen - 2, 1) + " " + BitConverter.ToString(receiveBuffer, receivebufferlen - 1, 1) + ")\n");
                     }
                 }
                 else
                 {
-                    DialogResult res = MessageBox.Show("> SCardTransmit   Failed...    Error Code: " + String.Format("{0:x}", retval) + "H\n");
+                    MessageBox.Show("> SCardTransmit   Failed...    Error Code: " + String.Format("{0:x}", retval) + "H\n");
                 }
 
             }
@@ -1082,11 +1075,10 @@ namespace SYRIVO.securKEY.Classes
         /// </summary>
         public void Dinle(object sender, EventArgs e)
         {
-            // Passed as the context scope, where the value 2 is SCARD_SCOPE_SYSTEM.
-            dwscope = HiDWinscard.SCARD_SHARE_SHARED;
+            dwscope = HiDWinscard.SCARD_SCOPE_SYSTEM;
             readerName = "OMNIKEY CardMan 5x21-CL 0";
 
-            if (readerName != ("") && readerName != null)
+            if (readerName != "" && readerName != null)
             {
                 retval = HID.SCardEstablishContext(dwscope, IntPtr.Zero, IntPtr.Zero, out hContext);
 
@@ -1094,17 +1086,16 @@ namespace SYRIVO.securKEY.Classes
                 {
                     IsAuthenticated = false;
                     release_flag = true;
-                    release_flag = true;
                 }
                 else
                 {
-                    DialogResult res = MessageBox.Show(String.Format("{0:x}", retval));
+                    MessageBox.Show(String.Format("{0:x}", retval));
                     timer.Enabled = false;
                 }
             }
             else
             {
-                DialogResult res = MessageBox.Show(String.Format("{0:x}", retval));
+                MessageBox.Show(String.Format("{0:x}", retval));
                 timer.Enabled = false;
             }
 
@@ -1125,7 +1116,7 @@ namespace SYRIVO.securKEY.Classes
         private void OnTimedEvent(Object source, System.Timers.ElapsedEventArgs e)
         {
             ReaderState.RdrName = readerName;
-            ReaderState.RdrCurrState = 0;		//void
+            ReaderState.RdrCurrState = HiDWinscard.SCARD_STATE_UNAWARE;		//void
             ReaderState.RdrEventState = 0;		//void
             ReaderState.UserData = "Mifare Card";
 
