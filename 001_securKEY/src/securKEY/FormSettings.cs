@@ -507,14 +507,14 @@ namespace securKEY
                     // The key depends on both the hashed file part and the MKA in slots 3 and 4 of
                     // the plugged-in device. A file therefore only opens on a device holding the
                     // same MKA.
-                    var key = Helper.GetHash(Encoding.Default.GetString(data.ToArray()) + hadMKA);
+                    var key = Helper.GetHash(Encoding.Default.GetString(data) + hadMKA);
                     // Only the characters from index 32 onward of the 64 read are used as the key.
                     var strkey = Marshal.PtrToStringAnsi(Oky.OD_StrToHex(key), 64).Substring(32);
 
 
                     byte[] Encbuffer = new byte[siglen];
                     _fileIn.Seek(1, SeekOrigin.Begin);
-                    _fileIn.Read(Encbuffer, 0, (siglen));
+                    _fileIn.Read(Encbuffer, 0, siglen);
                     _fileIn.Close();
                     var Enctxt = Encoding.Default.GetString(Encbuffer);     
            
@@ -801,7 +801,7 @@ namespace securKEY
                             // Application.Exit returns to this method, so the slot rewrite below
                             // still runs after it.
                             Application.Exit();
-                        };
+                        }
                         string ret1 = "";
                         ret1 += Oky.OD_DeleteProtectedMemory(Program.Session, "23", Program.Pin);
                         ret1 += Oky.OD_DeleteProtectedMemory(Program.Session, "24", Program.Pin);
@@ -858,7 +858,6 @@ namespace securKEY
         private string LisansDosyasiHazirla(string masterkey, string grup0, string mka, string secret, string hedef)
         {
             Helper.CreateSession();
-            var hedefyol = hedef;
 
 
             // MasterKey ve Grup0 yu hazirla
@@ -876,8 +875,7 @@ namespace securKEY
                 hgizli = hgizli.Substring(32, hgizli.Length - 32);
             }
 
-            var harr1 = new Byte[harr.Length];
-            harr1 = Encoding.ASCII.GetBytes(harr);
+            var harr1 = Encoding.ASCII.GetBytes(harr);
 
 
             var secrett = SYRIVO.securKEY.Classes.Helper.MixDate(DateTime.Now);
@@ -895,8 +893,7 @@ namespace securKEY
                 hgizli = hgizli.Substring(32, hgizli.Length - 32);
             }
 
-            var harr5 = new Byte[harr2.Length];
-            harr5 = Encoding.ASCII.GetBytes(harr2);
+            var harr5 = Encoding.ASCII.GetBytes(harr2);
 
 
 
@@ -910,9 +907,7 @@ namespace securKEY
 
 
 
-            string a1 = Marshal.PtrToStringAnsi(Oky.OD_StrToHex(orchipper));
-
-            hgizli = a1;
+            hgizli = Marshal.PtrToStringAnsi(Oky.OD_StrToHex(orchipper));
             orchipper = "";
             while (hgizli.Length > 0)
             {
@@ -923,8 +918,7 @@ namespace securKEY
 
 
 
-            var harr4 = new Byte[orchipper.Length];
-            harr4 = Encoding.ASCII.GetBytes(orchipper);
+            var harr4 = Encoding.ASCII.GetBytes(orchipper);
 
 
 
@@ -935,7 +929,7 @@ namespace securKEY
             var harr3 = ms.ToArray();
 
             // FileMode.Create overwrites any earlier backup at the same path.
-            FileStream hfout = new FileStream(hedefyol, FileMode.Create);
+            FileStream hfout = new FileStream(hedef, FileMode.Create);
 
             hfout.Write(harr3, 0, harr3.Length);
             hfout.Write(harr1, 0, harr1.Length);
@@ -967,7 +961,7 @@ namespace securKEY
 
         private void btnGizliSoruCevap_Click(object sender, EventArgs e)
         {
-            DialogResult dialogResult = new FormSecretSetup().ShowDialog();
+            new FormSecretSetup().ShowDialog();
         }
     }
 }
