@@ -124,18 +124,14 @@ namespace SYRIVO.securKEY.Classes
         {
             //Public Key        
 
-            string rett = EncWithKey(TaslakPublicKey);
-            return rett;
+            return EncWithKey(TaslakPublicKey);
         }
 
         public string GetPublicKey(string taslakPublicKey)
         {
             //Public Key        
 
-            string rett = EncWithKey(taslakPublicKey);
-            rett = rett.PadLeft(16);
-
-            return rett;
+            return EncWithKey(taslakPublicKey).PadLeft(16);
         }
         #endregion
 
@@ -158,8 +154,7 @@ namespace SYRIVO.securKEY.Classes
                 string u = s.PadRight(32, '0');
                 ret += System.Runtime.InteropServices.Marshal.PtrToStringAnsi(Oky.OD_EncWithKey(Program.Session, xMka, u));
             }
-            ret = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(Oky.OD_HexToStr(ret));
-            return ret;
+            return System.Runtime.InteropServices.Marshal.PtrToStringAnsi(Oky.OD_HexToStr(ret));
         }
 
         private string DecWithKey(string input)
@@ -390,7 +385,7 @@ namespace SYRIVO.securKEY.Classes
 
                     #region İMZALAMA - İMZANIN EKLENMESİ
 
-                    System.Resources.ResourceManager rsmg = new System.Resources.ResourceManager("securKEY.Properties.Resources", typeof(Classes.MailWorker).Assembly);
+                    System.Resources.ResourceManager rsmg = new System.Resources.ResourceManager("securKEY.Properties.Resources", typeof(MailWorker).Assembly);
                     System.Drawing.Image img = (System.Drawing.Image)rsmg.GetObject("Outlook");
                     MemoryStream ms = new MemoryStream();                    
                     
@@ -541,7 +536,6 @@ namespace SYRIVO.securKEY.Classes
             byte[] retCCMS = new byte[1];
 
             encHTML.Seek(-14, SeekOrigin.End);
-            byte[] byCCSize = new byte[1];
             encHTML.Read(retCC, 0, 1);
             encHTML.Read(retMS, 0, 1);
             encHTML.Read(retCCMS, 0, 1);
@@ -549,20 +543,20 @@ namespace SYRIVO.securKEY.Classes
             /*Bu Şifreli Ek Muhafaza Tablosu*/
             byte[] bufMS = new byte[128];
             encHTML.Seek(-158, SeekOrigin.End);
-            byte[] ppp = new byte[128];
+            byte[] encOzetHeader = new byte[128];
 
 
-            encHTML.Read(ppp, 0, 128);
-            MemoryStream enc = new MemoryStream(ppp);
+            encHTML.Read(encOzetHeader, 0, 128);
+            MemoryStream enc = new MemoryStream(encOzetHeader);
             MemoryStream dec = new MemoryStream();
 
             enc.Seek(0, SeekOrigin.Begin);
             while (enc.Read(bufMS, 0, bufMS.Length) > 0)
             {
-                using (ICryptoTransform encryptor = AES.CreateDecryptor())
+                using (ICryptoTransform decryptor = AES.CreateDecryptor())
                 {
-                    byte[] encr = encryptor.TransformFinalBlock(bufMS, 0, bufMS.Length);
-                    dec.Write(encr, 0, bufMS.Length);
+                    byte[] decr = decryptor.TransformFinalBlock(bufMS, 0, bufMS.Length);
+                    dec.Write(decr, 0, bufMS.Length);
                     Array.Clear(bufMS, 0, 128);
                 }
             }
@@ -598,10 +592,10 @@ namespace SYRIVO.securKEY.Classes
             encCC.Seek(0, SeekOrigin.Begin);
             while (encCC.Read(bufMS, 0, bufMS.Length) > 0)
             {
-                using (ICryptoTransform encryptor = AES.CreateDecryptor())
+                using (ICryptoTransform decryptor = AES.CreateDecryptor())
                 {
-                    byte[] encr = encryptor.TransformFinalBlock(bufMS, 0, bufMS.Length);
-                    decCC.Write(encr, 0, bufMS.Length);
+                    byte[] decr = decryptor.TransformFinalBlock(bufMS, 0, bufMS.Length);
+                    decCC.Write(decr, 0, bufMS.Length);
                     Array.Clear(bufMS, 0, 128);
                 }
             }
@@ -628,10 +622,10 @@ namespace SYRIVO.securKEY.Classes
             encCC.Seek(0, SeekOrigin.Begin);
             while (encHTML2.Read(bufMS, 0, bufMS.Length) > 0)
             {
-                using (ICryptoTransform encryptor = AES.CreateDecryptor())
+                using (ICryptoTransform decryptor = AES.CreateDecryptor())
                 {
-                    byte[] encr = encryptor.TransformFinalBlock(bufMS, 0, bufMS.Length);
-                    decHTML.Write(encr, 0, bufMS.Length);
+                    byte[] decr = decryptor.TransformFinalBlock(bufMS, 0, bufMS.Length);
+                    decHTML.Write(decr, 0, bufMS.Length);
                     Array.Clear(bufMS, 0, 128);
                 }
             }
@@ -662,10 +656,10 @@ namespace SYRIVO.securKEY.Classes
                 int count = 0;
                 while ((count = encAttachment2.Read(bufMS, 0, bufMS.Length)) > 0)
                 {
-                    using (ICryptoTransform encryptor = AES.CreateDecryptor())
+                    using (ICryptoTransform decryptor = AES.CreateDecryptor())
                     {
-                        byte[] encr = encryptor.TransformFinalBlock(bufMS, 0, bufMS.Length);
-                        decAttachment.Write(encr, 0, bufMS.Length);
+                        byte[] decr = decryptor.TransformFinalBlock(bufMS, 0, bufMS.Length);
+                        decAttachment.Write(decr, 0, bufMS.Length);
 
                     }
                 }
