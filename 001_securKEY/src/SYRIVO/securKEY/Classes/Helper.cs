@@ -38,8 +38,7 @@ namespace SYRIVO.securKEY.Classes
         }
         public static string CreateSession()
         {
-            string ses = "";
-            ses = Marshal.PtrToStringAnsi(Oky.OD_Login("0", Program.Device));
+            string ses = Marshal.PtrToStringAnsi(Oky.OD_Login("0", Program.Device));
             Program.Session = ses;
             return ses;
         }
@@ -182,8 +181,7 @@ namespace SYRIVO.securKEY.Classes
             byte[] hash;
             var byteEnc = input.ToArray();
             hash = hashstring.ComputeHash(byteEnc);
-            MemoryStream ms = new MemoryStream(hash);
-            return ms;
+            return new MemoryStream(hash);
         }
         public static string getHashSha256(string text)
         {
@@ -244,7 +242,6 @@ namespace SYRIVO.securKEY.Classes
             input = input.PadRight(input.Length + ekle - 3, '#');
             String hex = Marshal.PtrToStringAnsi(Oky.OD_StrToHex(input));
 
-            int basınaz = hex.Length;
             string hexencrypted = "";
             while (hex.Length > 32)
             {
@@ -299,8 +296,7 @@ namespace SYRIVO.securKEY.Classes
                 hex = hex.PadRight(32, 'F');
                 hexencrypted += Marshal.PtrToStringAnsi(Oky.OD_EncWithKey(Program.Session, xMka, hex));
             }
-            hexencrypted = ConvertHexToString(hexencrypted, Encoding.Default);
-            return hexencrypted;
+            return ConvertHexToString(hexencrypted, Encoding.Default);
         }
         public static string DecWithKey2(string input, string xMka)
         {
@@ -338,8 +334,7 @@ namespace SYRIVO.securKEY.Classes
                 x = x.PadRight(32, '0');
                 hexencrypted += Marshal.PtrToStringAnsi(Oky.OD_EncWithMemoryKey(Program.Session, x));
             }
-            hexencrypted = Marshal.PtrToStringAnsi(Oky.OD_HexToStr(hexencrypted));
-            return hexencrypted;
+            return Marshal.PtrToStringAnsi(Oky.OD_HexToStr(hexencrypted));
         }
         public static string EncryptWithOKey(string input, bool hexmi)
         {
@@ -365,8 +360,7 @@ namespace SYRIVO.securKEY.Classes
                 x = x.PadRight(32, '0');
                 hexencrypted += Marshal.PtrToStringAnsi(Oky.OD_EncWithMemoryKey(Program.Session, x));
             }
-            hexencrypted = Marshal.PtrToStringAnsi(Oky.OD_HexToStr(hexencrypted));
-            return hexencrypted;
+            return Marshal.PtrToStringAnsi(Oky.OD_HexToStr(hexencrypted));
         }
         public static string DecryptWithOKey(string input)
         {
@@ -402,7 +396,6 @@ namespace SYRIVO.securKEY.Classes
 
         public static void ChangeLanguage(string lang, System.Windows.Forms.Form form)
         {
-            string key = lang;
             System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(lang);
 
             System.Threading.Thread.CurrentThread.CurrentUICulture =culture;
