@@ -95,33 +95,28 @@ namespace SYRIVO.securKEY.Classes
 
         private string getPublicKey()
         {
-            string tempPublicKey = Helper.EncWithKey(karisikTarih, xMka).PadLeft(32,'0');
-            return tempPublicKey;
+            return Helper.EncWithKey(karisikTarih, xMka).PadLeft(32,'0');
         }
 
         private string getIslemKey()
         {
-            string xByMailDogrulamaKodu = Marshal.PtrToStringAnsi(Oky.OD_StrToHex(TaslakKey));
-            string tempIslemKey = Helper.GetHash(Helper.EncryptWithOKey(xByMailDogrulamaKodu));
-            return tempIslemKey;
+            string xTaslakKey = Marshal.PtrToStringAnsi(Oky.OD_StrToHex(TaslakKey));
+            return Helper.GetHash(Helper.EncryptWithOKey(xTaslakKey));
         }
 
         private string getTaslakKey()
         {
-            string tempTaslakKey = Helper.GetHash(eMail + DestEMailAdress + _processDateTimeHex + mka);
-            return tempTaslakKey;
+            return Helper.GetHash(eMail + DestEMailAdress + _processDateTimeHex + mka);
         }
 
         private string getbyMailDogrulamaKoduOKey()
         {
-            string tempbyMailDogrulamaKoduOKey = Helper.EncWithKey(byMailDogrulamaKodu, xMka);
-            return tempbyMailDogrulamaKoduOKey;
+            return Helper.EncWithKey(byMailDogrulamaKodu, xMka);
         }
 
         private string getbyMailDogrulamaKodu()
         {
-            string tempbyMailDogrulamaKodu = Helper.GetHash(eMail + DestEMailAdress + _processDateTimeHex);
-            return tempbyMailDogrulamaKodu;
+            return Helper.GetHash(eMail + DestEMailAdress + _processDateTimeHex);
         }
         public void Dispose()
         {
@@ -142,22 +137,22 @@ namespace SYRIVO.securKEY.Classes
                 {
                     _destinationFileNameWithPath = Path.GetTempPath() + "\\" + _destinationFileName;
                 }
-                AesCryptoServiceProvider tdes = new AesCryptoServiceProvider();
-                tdes.BlockSize = 128;
-                tdes.KeySize = 256;
-                tdes.IV = ASCIIEncoding.Default.GetBytes("86706F87D9146EF8");
-                tdes.Key = ASCIIEncoding.Default.GetBytes(IslemKey);
-                tdes.Mode = CipherMode.CBC;
-                tdes.Padding = PaddingMode.None;
+                AesCryptoServiceProvider aes = new AesCryptoServiceProvider();
+                aes.BlockSize = 128;
+                aes.KeySize = 256;
+                aes.IV = Encoding.Default.GetBytes("86706F87D9146EF8");
+                aes.Key = Encoding.Default.GetBytes(IslemKey);
+                aes.Mode = CipherMode.CBC;
+                aes.Padding = PaddingMode.None;
                 regfile = new FileStream(File.FullName, FileMode.Open);
                 myfile = new FileStream(_destinationFileNameWithPath, FileMode.Create);
-                myfile.Write(ASCIIEncoding.Default.GetBytes(Header), 0, Header.Length);
+                myfile.Write(Encoding.Default.GetBytes(Header), 0, Header.Length);
                 byte[] byt = new byte[128];
                 int result = 0;
                 int encPad = 0;
                 while ((result = regfile.Read(byt, 0, byt.Length)) > 0)
                 {
-                    using (ICryptoTransform ct = tdes.CreateEncryptor())
+                    using (ICryptoTransform ct = aes.CreateEncryptor())
                     {
                         byte[] ot = ct.TransformFinalBlock(byt, 0, byt.Length);
                         myfile.Write(ot, 0, byt.Length);
@@ -166,18 +161,18 @@ namespace SYRIVO.securKEY.Classes
                     }
                 }
                  
-                myfile.Write(ASCIIEncoding.Default.GetBytes(byMailDogrulamaKodu), 0, byMailDogrulamaKodu.Length);
+                myfile.Write(Encoding.Default.GetBytes(byMailDogrulamaKodu), 0, byMailDogrulamaKodu.Length);
 
 
-                myfile.Write(ASCIIEncoding.Default.GetBytes(PublicKey), 0, PublicKey.Length);
-                long file_length = Header.Length;
+                myfile.Write(Encoding.Default.GetBytes(PublicKey), 0, PublicKey.Length);
+                long headerLength = Header.Length;
                 byte[] bytes = new byte[8];
-                ASCIIEncoding.Default.GetBytes(file_length.ToString()).CopyTo(bytes, 0);
+                Encoding.Default.GetBytes(headerLength.ToString()).CopyTo(bytes, 0);
                 myfile.Write(bytes, 0, bytes.Length);
 
                 byte[] pad = new byte[] { (byte)encPad };
                 myfile.Write(pad, 0, 1);
-                byte[] kedi = new byte[] { (byte)77, (byte)69, (byte)89 };
+                byte[] kedi = new byte[] { 77, 69, 89 };
                 myfile.Write(kedi, 0, 3);
                 myfile.Close();
                 regfile.Close();
@@ -210,14 +205,14 @@ namespace SYRIVO.securKEY.Classes
                 byte[] byt = new byte[1];
                 regfile.Seek(regfile.Length - 4, SeekOrigin.Begin);
                 regfile.Read(byt, 0, 1);
-                char c = ASCIIEncoding.Default.GetString(byt)[0];
-                int encPad = (int)c;
-                byte[] buffer7 = new byte[64];
+                char c = Encoding.Default.GetString(byt)[0];
+                int encPad = c;
+                byte[] publicKeyBytes = new byte[64];
                 regfile.Seek(regfile.Length - 64 - 12, SeekOrigin.Begin);
-                regfile.Read(buffer7, 0, 64);
+                regfile.Read(publicKeyBytes, 0, 64);
                 // The key is always 64 hex characters (PadLeft(32) never pads it), so a leading
                 // '0' is part of it.
-                PublicKey = ASCIIEncoding.Default.GetString(buffer7);
+                PublicKey = Encoding.Default.GetString(publicKeyBytes);
                 string tempKarisikTarih = Helper.DecWithKey(PublicKey, xMka);
                 _processDateTime = Convert.ToDateTime(Helper.FixDate2(tempKarisikTarih.Split(new[] { "###" }, StringSplitOptions.None)[0]));
 
@@ -230,7 +225,7 @@ namespace SYRIVO.securKEY.Classes
                 byte[] headerByte = new byte[ifl];
                 regfile.Seek(0, SeekOrigin.Begin);
                 regfile.Read(headerByte, 0, ifl);
-                Header = Helper.DecWithKey(ASCIIEncoding.Default.GetString(headerByte), xMka);
+                Header = Helper.DecWithKey(Encoding.Default.GetString(headerByte), xMka);
                 string[] Haller = Header.Split(';');
                 if (eMail == Haller[0])
                 {
@@ -251,28 +246,28 @@ namespace SYRIVO.securKEY.Classes
 
                 GenerateKeys();
 
-                AesCryptoServiceProvider tdes = new AesCryptoServiceProvider();
-                tdes.BlockSize = 128;
-                tdes.KeySize = 256;
-                tdes.IV = ASCIIEncoding.Default.GetBytes("86706F87D9146EF8");
-                tdes.Key = ASCIIEncoding.Default.GetBytes(IslemKey);
-                tdes.Mode = CipherMode.CBC;
-                tdes.Padding = PaddingMode.None;
+                AesCryptoServiceProvider aes = new AesCryptoServiceProvider();
+                aes.BlockSize = 128;
+                aes.KeySize = 256;
+                aes.IV = Encoding.Default.GetBytes("86706F87D9146EF8");
+                aes.Key = Encoding.Default.GetBytes(IslemKey);
+                aes.Mode = CipherMode.CBC;
+                aes.Padding = PaddingMode.None;
 
                 byte[] b = new byte[128];
-                long duration = regfile.Length;
+                long remaining = regfile.Length;
                 regfile.Seek(ifl, SeekOrigin.Begin); // header kadar git
                 while (regfile.Read(b, 0, b.Length) > 0)
                 {
-                    if (duration > 12 + 64 + 32)
+                    if (remaining > 12 + 64 + 32)
                     {
-                        using (ICryptoTransform ct = tdes.CreateDecryptor())
+                        using (ICryptoTransform ct = aes.CreateDecryptor())
                         {
                             byte[] ot = ct.TransformFinalBlock(b, 0, b.Length);
                             myfile.Write(ot, 0, b.Length);
                         }
                     }
-                    duration = (regfile.Length - regfile.Position);
+                    remaining = (regfile.Length - regfile.Position);
                 }
 
                 myfile.SetLength(myfile.Length - encPad);
@@ -317,13 +312,13 @@ namespace SYRIVO.securKEY.Classes
                 {
                     return FileStatus.isNull;
                 }
-                else if (btIslemTipi[0] == (byte)75 && btIslemTipi[1] == (byte)69 && btIslemTipi[2] == (byte)89)
+                else if (btIslemTipi[0] == 75 && btIslemTipi[1] == 69 && btIslemTipi[2] == 89)
                 {
                     _destinationFileName = WithoutKey(FFile.Name);
                     return FileStatus.isEncrypted;
 
                 }
-                else if (btIslemTipi[0] == (byte)77 && btIslemTipi[1] == (byte)69 && btIslemTipi[2] == (byte)89)
+                else if (btIslemTipi[0] == 77 && btIslemTipi[1] == 69 && btIslemTipi[2] == 89)
                 {
                     _destinationFileName = FFile.Name;
                     _destinationFileName = _destinationFileName.Substring(2);
