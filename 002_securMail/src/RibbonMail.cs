@@ -379,7 +379,7 @@ namespace securMail
                 deger[1] = dataBytes[dataBytes.Length - 2]; //E
                 deger[0] = dataBytes[dataBytes.Length - 3]; //K
 
-                if (deger[0] == (byte)75 && deger[1] == (byte)69 && deger[2] == (byte)89)
+                if (deger[0] == 75 && deger[1] == 69 && deger[2] == 89)
                 {
                     return true;
                 }
