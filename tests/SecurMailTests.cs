@@ -44,6 +44,8 @@ namespace Tests
                 Directory.CreateDirectory(folder);
                 File.Copy("/bin/sleep", Path.Combine(folder, "securKEY"));
                 process = Process.Start(Path.Combine(folder, "securKEY"), "60");
+                // Start may return before the new program replaces the forked test host's image.
+                Assert.True(PipeTests.Pump(() => Process.GetProcessesByName("securKEY").Any()), "listed");
             }
 
             public void Dispose()
